@@ -157,9 +157,7 @@ public class AllyAbility : PassiveAbility
 		peacefulAbility.AddDeactivator(this);
 		isAlly = true;
 		ally = animal;
-		// The parameter shadows the animal field, so this sets the owner's side, not the ally's
-		// own.
-		animal.side = Animal.Side.Ally;
+		this.animal.side = Animal.Side.Ally;
 		pathFindAbility.target = ally.transform;
 		triggerCollider.itemCheckers.Add(this);
 		if ((Object)ally == (Object)Player.Instance && GameManager.Instance.IsAngryAnimal)

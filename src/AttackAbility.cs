@@ -87,6 +87,8 @@ public class AttackAbility : ActiveAbility {
 
 
     public override void Act() {
+        if (!CheckEndurance())
+            return;
         base.Act();
 
         // Фиксируем начало времени отсчёта для начала атаки. Когда оно наступит, то сработает Attack().
@@ -100,7 +102,7 @@ public class AttackAbility : ActiveAbility {
 
         // Потратим часть выносливости
         if (endurance != null) {
-            endurance.Change(-5f);
+            endurance.Change(-enduranceCost);
         }
     }
 

@@ -30,7 +30,7 @@ public class CustomizeStatsAbilities : MonoBehaviour
 			if(attackAbility)
 			{
 				attackAbility.damage = BotStatsController.Instance.GetAttackByType(Type);
-				attackAbility.animationDuration *= BotStatsController.Instance.GetAttackSpeedByType(Type) / BotStatsController.Instance.GetAttackSpeedByType(Type);
+				attackAbility.animationDuration *= BotStatsController.Instance.GetAttackSpeedByType(Type) / BotStatsController.Instance.GetMaxAttackSpeedByType(Type);
 			}
 
 			moveAbility = animal.GetAbility<MoveAbility>();

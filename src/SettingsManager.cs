@@ -47,6 +47,7 @@ public class SettingsManager : MonoBehaviour
 
 	void Awake()
 	{
+		LoadPlayerPrefs();
 	}
 
 	void LoadPlayerPrefs()

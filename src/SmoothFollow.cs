@@ -93,9 +93,20 @@ public class SmoothFollow : MonoBehaviour
 
     public void UpdateMaterials()
     {
+        materials = new List<Material>();
+        foreach (var r in transparentRenderers)
+        {
+            materials.AddRange(r.materials);
+        }
     }
     
     private void SetTransparency(float transparency)
     {
+        foreach (var material in materials)
+        {
+            Color color = material.color;
+            color.a = transparency;
+            material.color = color;
+        }
     }
 }

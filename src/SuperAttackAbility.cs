@@ -35,8 +35,8 @@ public class SuperAttackAbility : ActiveAbility {
         base.Update();
         // Only a null Endurance counts as enough, so creatures without the stat are not limited.
         bool enduranceEnough = endurance == null || endurance.Value >= enduranceCost;
-        // The special button is bound only while the normal attack is active.
-        if (attackAbility.active)
+        // The special button is bound only while the normal attack is active and endurance is enough.
+        if (attackAbility.active && enduranceEnough)
         {
             //привязать кнопку
             AddActivator(this);

@@ -25,10 +25,12 @@ public class TestAds : MonoBehaviour
     // The listener is added on enable and removed on disable, so a disabled screen gets no
     // callbacks.
     GBNHZinit.AddOnLoadListener (OnAdsLoad);
+    LANRIDORCloud.AddOnLoadListener (OnLoad);
   }
   void OnDisable()
   {
     GBNHZinit.RemoveOnLoadListener (OnAdsLoad);
+    LANRIDORCloud.RemoveOnLoadListener (OnLoad);
   }
   void OnAdsLoad(bool ok)
   {

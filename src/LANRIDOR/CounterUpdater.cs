@@ -34,9 +34,7 @@ namespace LANRIDOR
         {
             if(counterType== CounterType.Scores)
             {
-                // Both branches read gm, so the Scores counter needs a GameManager even in the
-                // menu.
-                text.text = isGame ? gm.scores.ToString() : gm.scores.ToString();
+                text.text = isGame ? gm.scores.ToString() : mm.scores.ToString();
             }
             else if(counterType == CounterType.Crystals)
             {

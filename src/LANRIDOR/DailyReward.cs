@@ -4,8 +4,8 @@ using UnityEngine.UI;
 namespace LANRIDOR
 {
     /// <summary>
-    /// Shows today's daily reward image. The day is always 0 here, so dayImages must have at least
-    /// one entry.
+    /// Shows today's daily reward image. Days count from the first day the screen was shown and wrap
+    /// at dayImages.Length.
     /// </summary>
     public class DailyReward : MonoBehaviour
     {
@@ -16,7 +16,12 @@ namespace LANRIDOR
 
         private void GetCurrentDay()
         {
-            currentDay = 0;
+            int today = (int)System.DateTime.Today.ToOADate();
+            if (!PlayerPrefs.HasKey("dailyRewardFirstDay"))
+            {
+                PlayerPrefs.SetInt("dailyRewardFirstDay", today);
+            }
+            currentDay = (today - PlayerPrefs.GetInt("dailyRewardFirstDay")) % dayImages.Length;
         }
 
         // Use this for initialization

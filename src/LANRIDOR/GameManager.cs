@@ -135,16 +135,14 @@ namespace LANRIDOR
 
         public void ButtonNextLevel()
         {
-            // This method reads "currentLevel", while Win, Lose and LevelButton use
-            // "levelCurrent".
-            Debug.Log("<color=yellow><b>Уровень " + (PlayerPrefs.GetInt("currentLevel") + 1) + " загружен</b></color>");
+            Debug.Log("<color=yellow><b>Уровень " + (PlayerPrefs.GetInt("levelCurrent") + 1) + " загружен</b></color>");
             Time.timeScale = 1;
 
             // The level advances only while it is below "levelMax"; otherwise the same level
             // reloads.
-            if (PlayerPrefs.GetInt("currentLevel") < PlayerPrefs.GetInt("levelMax"))
+            if (PlayerPrefs.GetInt("levelCurrent") < PlayerPrefs.GetInt("levelMax"))
             {
-                PlayerPrefs.SetInt("currentLevel", PlayerPrefs.GetInt("currentLevel") + 1);
+                PlayerPrefs.SetInt("levelCurrent", PlayerPrefs.GetInt("levelCurrent") + 1);
             }
 
             SceneManager.LoadScene("Game");
@@ -457,6 +455,7 @@ namespace LANRIDOR
 
         public void AddMoney(string key)
         {
+            AddMoney(GameRewardsController.Instance.rewards.Find(o => o.name.Equals(key)).value);
         }
 
         /// <summary>

@@ -1,0 +1,6 @@
+/// <summary>
+/// Customisation that swaps materials.
+/// </summary>
+public class CustomizeMaterialAbility : CustomizeAbillity
+{
+}

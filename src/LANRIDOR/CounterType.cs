@@ -1,0 +1,9 @@
+namespace LANRIDOR
+{
+    public enum CounterType
+    {
+        Scores,
+        Crystals,
+        Xp
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// A customisable figure; the main one carries the customisation restored when the player loses.
+/// </summary>
+public class Mannequin : MonoBehaviour
+{
+    public bool isMain;
+    public CustomizeAbillity mainCustomize;
+
+    void Awake()
+    {
+        if (mainCustomize == null)
+        {
+            mainCustomize = GetComponentInChildren<CustomizeAbillity>(true);
+        }
+    }
+
+    public static Mannequin GetMainMannequin()
+    {
+        Mannequin[] mannequins = FindObjectsOfType<Mannequin>();
+        foreach (var mannequin in mannequins)
+        {
+            if (mannequin.isMain)
+            {
+                return mannequin;
+            }
+        }
+        return mannequins.Length > 0 ? mannequins[0] : null;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An ability the Animal acts every refreshTime seconds while it is active.
+/// </summary>
+public class PassiveAbility : Ability
+{
+	internal float actTimer;
+}
