@@ -28,8 +28,8 @@ public static class Program
         Input.SetAxis("Vertical", 1);
         for (int second = 1; second <= 12; second++)
         {
-            if (second == 7)
-                Input.SetAxis("Horizontal", -0.3f);
+            if (second == 5)
+                Input.SetAxis("Vertical", 0);
             Engine.Run(1);
             var player = Player.Instance;
             Console.WriteLine(string.Format("t={0,2}s  state {1,-5} money {2,-5} health {3,5:0.0}  satiety {4,5:0.0}  position {5}  task: {6} {7}",

@@ -182,9 +182,25 @@ public static class Scenes
         Add<BotManager>("BotManager");
 
         BuildBot("Deer", new Vector3(4, 0, 8), false);
-        var wolf = BuildBot("Wolf", new Vector3(-20, 0, 20), true);
-        wolf.gameObject.AddComponent<CustomizeStatsAbilities>().Type = MobType.PredatorSmall;
-        wolf.GetComponent<CustomizeStatsAbilities>().animal = wolf;
+        var wolf = BuildBot("Wolf", new Vector3(-12, 0, 24), true);
+        var wolfStats = wolf.gameObject.AddComponent<CustomizeStatsAbilities>();
+        wolfStats.Type = MobType.PredatorSmall;
+        wolfStats.animal = wolf;
+        BuildBot("Bear", new Vector3(25, 0, -5), true, typeof(NeutralAbility));
+        BuildBot("Tiger", new Vector3(-30, 0, -30), true, typeof(BossAbility));
+        var car = BuildBot("Car", prefabs.carPoints[0].position, false, typeof(CarAbility));
+        UnityEngine.Object.DestroyImmediate(car.GetComponent<PeacefulAbility>());
+        car.GetComponent<MoveAbility>().moveSpeed = 8;
+        var dog = BuildBot("Dog", new Vector3(6, 0, -6), true, typeof(AllyAbility));
+        dog.GetComponent<AllyAbility>().triggerCollider = dog.GetComponentInChildren<PlayerTriggerCollider>();
+        dog.GetComponent<AllyAbility>().allyDefenseRadius = 15;
+        var cub = BuildBot("Cub", new Vector3(2, 0, -3), false, typeof(AllyAbility), typeof(ChildAbility));
+        cub.side = Animal.Side.Ally;
+        cub.GetComponent<AllyAbility>().triggerCollider = cub.GetComponentInChildren<PlayerTriggerCollider>();
+        var child = cub.GetComponent<ChildAbility>();
+        child.parent = player.GetComponent<MakeChildAbility>();
+        child.home = Obj("CubHome").transform;
+        child.home.position = cub.transform.position;
         FoodPiece("Berry", new Vector3(0, 0, 3), null);
         FoodPiece("Berry", new Vector3(0.5f, 0, 6), null);
         var water = Add<SphereCollider>("Lake");
@@ -259,6 +275,7 @@ public static class Scenes
         Stat(spawn, Bar("AlliesBar", canvas));
         spawn.baseRegeneration = 2;
         go.AddComponent<SizeOfPackAbility>();
+        go.AddComponent<AllyHealthAbility>();
         go.AddComponent<GetAllysAbility>();
         go.AddComponent<SplashBloodAbility>();
         go.AddComponent<MakeChildAbility>().childsTimerBar = Add<Image>("ChildsTimer", canvas);
@@ -274,7 +291,7 @@ public static class Scenes
         stat.statBar = bar;
     }
 
-    static Bot BuildBot(string name, Vector3 position, bool predator)
+    static Bot BuildBot(string name, Vector3 position, bool predator, params Type[] abilities)
     {
         var go = Obj(name);
         go.transform.position = position;
@@ -298,6 +315,8 @@ public static class Scenes
             attack.trigger = trigger;
             attack.perLevelDamage = new[] { 5f };
         }
+        foreach (var ability in abilities)
+            go.AddComponent(ability);
         return bot;
     }
 
