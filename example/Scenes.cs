@@ -194,6 +194,7 @@ public static class Scenes
         var dog = BuildBot("Dog", new Vector3(6, 0, -6), true, typeof(AllyAbility));
         dog.GetComponent<AllyAbility>().triggerCollider = dog.GetComponentInChildren<PlayerTriggerCollider>();
         dog.GetComponent<AllyAbility>().allyDefenseRadius = 15;
+        dog.GetComponent<AllyAbility>().allyDefenseMask = 1;
         var cub = BuildBot("Cub", new Vector3(2, 0, -3), false, typeof(AllyAbility), typeof(ChildAbility));
         cub.side = Animal.Side.Ally;
         cub.GetComponent<AllyAbility>().triggerCollider = cub.GetComponentInChildren<PlayerTriggerCollider>();

@@ -153,7 +153,7 @@ public class AllyAbility : PassiveAbility
 	{
 		// Removed from the bot manager first so that manager no longer drives this animal once it
 		// follows the owner.
-		BotManager.Instance.RemoveBot((object)animal as Bot);
+		BotManager.Instance.RemoveBot((object)this.animal as Bot);
 		peacefulAbility.AddDeactivator(this);
 		isAlly = true;
 		ally = animal;

@@ -47,7 +47,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
         {
@@ -69,7 +70,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
         {
@@ -82,7 +84,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
 		{
@@ -101,7 +104,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
         {
@@ -114,7 +118,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
 		{
@@ -136,7 +141,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
         {
@@ -149,7 +155,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
 		{
@@ -168,7 +175,8 @@ public class BotStatsController : MonoBehaviour
 	{
 		int index = -1;
 
-		mobsDictionary.TryGetValue(type, out index);
+		if(!mobsDictionary.TryGetValue(type, out index))
+			index = -1;
 
 		if(index != -1)
         {

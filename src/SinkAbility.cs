@@ -48,8 +48,8 @@ public class SinkAbility : PassiveAbility
                 if(sinkCoroutine != null)
                     StopCoroutine(sinkCoroutine);
 
-                sinkCoroutine = StartCoroutine(SinkProcess());
                 isSinked = true;
+                sinkCoroutine = StartCoroutine(SinkProcess());
             }
 
             return true;
