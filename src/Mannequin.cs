@@ -8,14 +8,6 @@ public class Mannequin : MonoBehaviour
     public bool isMain;
     public CustomizeAbillity mainCustomize;
 
-    void Awake()
-    {
-        if (mainCustomize == null)
-        {
-            mainCustomize = GetComponentInChildren<CustomizeAbillity>(true);
-        }
-    }
-
     public static Mannequin GetMainMannequin()
     {
         Mannequin[] mannequins = FindObjectsOfType<Mannequin>();
