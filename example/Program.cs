@@ -13,7 +13,7 @@ public static class Program
     public static void Main()
     {
         Engine.Reset();
-        Random.InitState(1);
+        UnityEngine.Random.InitState(1);
         Scenes.Register();
         SceneManager.LoadScene("Menu");
         Engine.Step();
