@@ -191,10 +191,13 @@ public static class Scenes
         var car = BuildBot("Car", prefabs.carPoints[0].position, false, typeof(CarAbility));
         UnityEngine.Object.DestroyImmediate(car.GetComponent<PeacefulAbility>());
         car.GetComponent<MoveAbility>().moveSpeed = 8;
-        var dog = BuildBot("Dog", new Vector3(6, 0, -6), true, typeof(AllyAbility));
-        dog.GetComponent<AllyAbility>().triggerCollider = dog.GetComponentInChildren<PlayerTriggerCollider>();
-        dog.GetComponent<AllyAbility>().allyDefenseRadius = 15;
-        dog.GetComponent<AllyAbility>().allyDefenseMask = 1;
+        var ally = BuildBot("Ally", Vector3.zero, true, typeof(AllyAbility));
+        UnityEngine.Object.DestroyImmediate(ally.GetComponent<AgressiveAbility>());
+        var allyPrefab = player.GetComponent<GetAllysAbility>().allyPrefab = ally.GetComponent<AllyAbility>();
+        allyPrefab.triggerCollider = ally.GetComponentInChildren<PlayerTriggerCollider>();
+        allyPrefab.allyDefenseRadius = 15;
+        allyPrefab.allyDefenseMask = 1;
+        ally.transform.SetParent(assets, false);
         var cub = BuildBot("Cub", new Vector3(2, 0, -3), false, typeof(AllyAbility), typeof(ChildAbility));
         cub.side = Animal.Side.Ally;
         cub.GetComponent<AllyAbility>().triggerCollider = cub.GetComponentInChildren<PlayerTriggerCollider>();

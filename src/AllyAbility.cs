@@ -45,6 +45,8 @@ public class AllyAbility : PassiveAbility
 		peacefulAbility = GetAbility<PeacefulAbility>();
 		attackAbility = GetAbility<AttackAbility>();
 		health = GetAbility<Health>();
+		// A spawned ally is started twice (ForceStart, then its own Start): subscribe once.
+		health.Death -= OnDeath;
 		health.Death += OnDeath;
 	}
 

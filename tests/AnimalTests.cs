@@ -335,29 +335,38 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J23_Ally_joins_player_side_follows_defends_and_frees_slot()
+    public void J23_Full_ally_panel_spawns_allies_that_follow_defend_and_fill_the_pack()
     {
         var g = Calm();
+        var panel = Ab<SpawnAllies>();
+        var allies = Ab<GetAllysAbility>().allies;
+        var pack = Ab<SizeOfPackAbility>();
+        panel.Value = 100;
+        Engine.Run(1);
+        Assert.True(allies.Count == 1 && pack.spawned == 0 && panel.Value < 2);
         typeof(GameManager).GetField("isAngryAnimal", (System.Reflection.BindingFlags)36).SetValue(g, true);
-        var dog = A("Dog");
-        Play.Place("Dog", V(3, 0));
-        Ab<AgressiveAbility>("Dog").AddDeactivator(1);
-        Ab<AllyAbility>("Dog").SetAlly(Player.Instance);
-        Assert.Equal(Animal.Side.Ally, dog.side);
-        Assert.Equal(1, RecordsCounter.Instance.allies);
+        for (int i = 0; i < 4; i++)
+        {
+            panel.Value = 100;
+            Engine.Run(1);
+        }
+        Assert.True(allies.Count == 4 && pack.spawned == 3 && panel.Value == 100);
+        var ally = allies[1];
+        Assert.Equal(Animal.Side.Ally, ally.animal.side);
+        Assert.Equal(50, ally.GetAbility<Health>().Value);
+        Assert.Equal(3, RecordsCounter.Instance.allies);
         Play.Place("Player", V(0, -20));
         Engine.Run(10);
-        Assert.True(D("Dog") < 4);
+        Assert.True(Vector3.Distance(ally.transform.position, T("Player").position) < 4);
         Play.Place("Wolf", V(0, -12));
         var w = Ab<Health>("Wolf");
         var hp = w.Value;
         Engine.Run(6);
         Assert.True(w.Value < hp);
-        Assert.True(Ab<Health>("Dog").Value < 100);
-        var pack = Ab<SizeOfPackAbility>();
-        pack.spawned = 1;
-        Ab<Health>("Dog").ApplyDamage(1000, true, true);
-        Assert.Equal(0, pack.spawned);
+        ally.GetAbility<Health>().ApplyDamage(1000, true, true);
+        Assert.Equal(2, pack.spawned);
+        Engine.Run(1);
+        Assert.True(allies.Count == 5 && pack.spawned == 3);
     }
 
     [Fact]
