@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The animal the player controls: on the Ally side, steered by the Horizontal and Vertical axes;
-/// its death loses the level.
+/// a touch drag on the ControlsPanel turns it too; its death loses the level.
 /// </summary>
 public class Player : Animal
 {
@@ -54,9 +54,14 @@ public class Player : Animal
 		if (moves != null)
 		{
 			// x turns and z goes forward; y is left to whoever sets it.
+			ControlsPanel controls = ControlsPanel.Instance;
 			foreach (MoveAbility move in moves)
 			{
 				move.moveDirection.x = Input.GetAxis("Horizontal");
+				if (controls != null && controls.active)
+				{
+					move.moveDirection.x += controls.currentVector.x;
+				}
 				move.moveDirection.z = Input.GetAxis("Vertical");
 			}
 		}

@@ -161,9 +161,9 @@ public class SceneTests
     }
 
     [Fact]
-    public void J41_ControlsPanel_drag_gives_steering_vector()
+    public void J41_ControlsPanel_drag_gives_steering_vector_that_turns_the_player()
     {
-        Play.Reset();
+        Play.Game();
         var c = Make<ControlsPanel>();
         var p = new PointerEventData(null) { position = new Vector2(500, 300) };
         c.PointerDown(p);
@@ -178,6 +178,14 @@ public class SceneTests
         Assert.Equal(Vector3.zero, c.currentVector);
         c.PointerExit(p);
         Assert.False(c.active);
+        c.PointerDown(p);
+        for (int i = 0; i < 10; i++)
+        {
+            p.position -= new Vector2(30, 0);
+            c.Drag(p);
+            Engine.Step();
+        }
+        Assert.InRange(Player.Instance.transform.eulerAngles.y, 1, 90);
     }
 
     [Fact]
