@@ -1,5 +1,5 @@
 /// <summary>
-/// The animal's age stage, chosen from ages by level.
+/// The animal's age stage, chosen from ages by level; a camera rig scaled by this age follows it.
 /// </summary>
 public class AgeAbility : Ability
 {
@@ -23,6 +23,11 @@ public class AgeAbility : Ability
 	{
 		base.UpdateLevel();
 		SetAge();
+		CameraRigAgeScaler scaler = CameraRigAgeScaler.Instance;
+		if (scaler != null && scaler.ageAbility == this)
+		{
+			scaler.SetScale();
+		}
 	}
 
 	private void SetAge()

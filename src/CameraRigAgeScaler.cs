@@ -25,7 +25,7 @@ public class CameraRigAgeScaler : MonoBehaviour
 
     public void SetScale()
     {
-        // Only Start applies this automatically, so call it again after the age changes.
+        // Start applies this; AgeAbility calls it again whenever the age changes.
         transform.localScale = Vector3.one * ageAbility.currentAge.scale;
     }
 }

@@ -189,6 +189,23 @@ public class SceneTests
     }
 
     [Fact]
+    public void J40_Age_upgrade_rescales_the_camera_rig()
+    {
+        Play.Game();
+        AgeAbility age = null;
+        var s = Make<CameraRigAgeScaler>(c =>
+        {
+            age = c.ageAbility = Player.Instance.gameObject.AddComponent<AgeAbility>();
+            age.ages = new[] { new AgeAbility.Age(), new AgeAbility.Age { scale = 2 } };
+        });
+        Engine.Step();
+        Assert.Equal(Vector3.one, s.transform.localScale);
+        age.level = 1;
+        age.UpdateLevel();
+        Assert.Equal(Vector3.one * 2, s.transform.localScale);
+    }
+
+    [Fact]
     public void J42_Cheat_code_ten_alternating_taps_show_debug_buttons_or_pay()
     {
         Play.Reset();
