@@ -13,12 +13,6 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go.transformRef;
 
-    public string tag
-    {
-        get { return go.tag; }
-        set { go.tag = value; }
-    }
-
     internal override string GetName() => (object)go != null ? go.name : base.GetName();
 
     internal override void SetName(string value)
@@ -35,15 +29,10 @@ public class Component : Object
         awoken = started = enabledState = deferred = destroying = queued = false;
     }
 
-    public bool CompareTag(string tag) => go.CompareTag(tag);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
-    public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-    public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
-    public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 }
 
 public class Behaviour : Component
@@ -62,8 +51,6 @@ public class Behaviour : Component
                 Engine.Refresh(this);
         }
     }
-
-    public bool isActiveAndEnabled => enabledState;
 }
 
 public class MonoBehaviour : Behaviour
@@ -98,13 +85,6 @@ public class MonoBehaviour : Behaviour
     {
         if (routine != null && routine.owner == this)
             routine.done = true;
-    }
-
-    public void StopCoroutine(IEnumerator routine)
-    {
-        foreach (var co in running)
-            if (co.routine == routine)
-                co.done = true;
     }
 
     public void StopAllCoroutines()
@@ -172,10 +152,3 @@ public sealed class WaitForSeconds : YieldInstruction
 }
 
 public sealed class WaitForEndOfFrame : YieldInstruction { }
-public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-public sealed class WaitUntil : YieldInstruction
-{
-    internal readonly Func<bool> predicate;
-    public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-}

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine;
 
@@ -55,7 +54,6 @@ public static class Engine
         activeScene = 0;
         activeSceneName = "";
         RenderTexture.active = null;
-        EventSystem.current = null;
         Resetting?.Invoke();
     }
 
@@ -82,13 +80,11 @@ public static class Engine
             Time.deltaTime = Time.fixedDeltaTime;
             CallAll("FixedUpdate");
             Physics.Simulate(Time.fixedDeltaTime);
-            ResumeCoroutines(1);
         }
         Time.deltaTime = frameDelta;
 
         CallAll("Update");
         ResumeCoroutines(0);
-        CallAll("LateUpdate");
         ResumeCoroutines(2);
 
         for (int i = 0; i < destroyQueue.Count; i++)
@@ -220,7 +216,7 @@ public static class Engine
                 Send(b, message);
     }
 
-    // phase 0: after Update, 1: after each fixed step, 2: end of frame.
+    // phase 0: after Update, 2: end of frame.
     static void ResumeCoroutines(int phase)
     {
         foreach (var co in coroutines.ToArray())
@@ -229,10 +225,8 @@ public static class Engine
                 continue;
             object wait = co.wait;
             bool ready = wait is WaitForEndOfFrame ? phase == 2
-                : wait is WaitForFixedUpdate ? phase == 1
                 : phase == 0 && co.frame < Time.frameCount && (wait is WaitForSeconds ? Time.time >= co.until - 1e-5f
                     : wait is Coroutine other ? other.done
-                    : wait is WaitUntil until ? until.predicate()
                     : true);
             if (ready)
                 co.Advance();

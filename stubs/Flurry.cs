@@ -8,10 +8,6 @@ namespace Analytics
     public enum LogLevel
     {
         All,
-        Debug,
-        Info,
-        Warn,
-        Error,
         None
     }
 
@@ -51,9 +47,6 @@ namespace Analytics
     {
         public readonly List<string> events = new List<string>();
         public LogLevel logLevel = LogLevel.All;
-        public bool sessionStarted;
-        public string iosApiKey;
-        public string androidApiKey;
 
         public void SetLogLevel(LogLevel level)
         {
@@ -62,9 +55,6 @@ namespace Analytics
 
         public void StartSession(string iosApiKey, string androidApiKey)
         {
-            this.iosApiKey = iosApiKey;
-            this.androidApiKey = androidApiKey;
-            sessionStarted = true;
         }
 
         public void LogEvent(string eventName, Dictionary<string, string> parameters)
@@ -106,16 +96,8 @@ namespace Analytics
 
     public static class FlurryAndroid
     {
-        public static bool logEnabled;
-
-        static FlurryAndroid()
-        {
-            Engine.Resetting += () => logEnabled = false;
-        }
-
         public static void SetLogEnabled(bool enabled)
         {
-            logEnabled = enabled;
         }
     }
 }

@@ -14,8 +14,6 @@ public sealed class GameObject : Object
     public int layer;
     public string tag = "Untagged";
 
-    public GameObject() : this("New Game Object") { }
-
     public GameObject(string name)
     {
         objName = name;
@@ -45,8 +43,6 @@ public sealed class GameObject : Object
     public bool activeInHierarchy =>
         !destroyed && !destroying && active && (transformRef.parentT == null || transformRef.parentT.gameObject.activeInHierarchy);
 
-    public bool CompareTag(string tag) => this.tag == tag;
-
     public void SetActive(bool value)
     {
         if (destroyed || active == value)
@@ -63,10 +59,6 @@ public sealed class GameObject : Object
             return null;
         if (typeof(Transform).IsAssignableFrom(type))
             return ReplaceTransform(type);
-        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (var required in r.types)
-                if (GetComponent(required) == null)
-                    AddComponent(required);
         var c = (Component)Activator.CreateInstance(type, true);
         if (c is MonoBehaviour)
             FillSerialized(c, type);
@@ -157,8 +149,6 @@ public sealed class GameObject : Object
             }
         return default(T);
     }
-
-    public void SendMessage(string methodName, object value = null) { Engine.SendToObject(this, methodName, value, false); }
 
     public void BroadcastMessage(string methodName, object value = null)
     {

@@ -108,16 +108,8 @@ public static class LANRIDORCloud
         if (type == typeof(string))
             return text;
         text = text.Trim();
-        if (type.IsEnum)
-            return Enum.Parse(type, text, true);
         if (type == typeof(bool))
-        {
-            if (text == "1")
-                return true;
-            if (text == "0")
-                return false;
             return bool.Parse(text);
-        }
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 

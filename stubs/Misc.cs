@@ -10,7 +10,6 @@ public static class Time
 
     public static float time { get; internal set; }
     public static float deltaTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
     public static float realtimeSinceStartup { get; internal set; }
     public static int frameCount { get; internal set; }
     public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -23,7 +22,7 @@ public static class Time
 
     internal static void Reset()
     {
-        time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+        time = deltaTime = realtimeSinceStartup = 0;
         frameCount = 0;
         fixedDeltaTime = 0.02f;
         scale = 1;
@@ -33,7 +32,6 @@ public static class Time
     {
         deltaTime = dt * scale;
         time += deltaTime;
-        unscaledDeltaTime = dt;
         realtimeSinceStartup += dt;
         frameCount++;
     }
@@ -51,12 +49,9 @@ public static class PlayerPrefs
 
     public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
     public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-    public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
     public static void SetInt(string key, int value) { values[key] = value; }
     public static void SetFloat(string key, float value) { values[key] = value; }
-    public static void SetString(string key, string value) { values[key] = value; }
     public static bool HasKey(string key) => values.ContainsKey(key);
-    public static void DeleteKey(string key) { values.Remove(key); }
     public static void DeleteAll() { values.Clear(); }
     public static void Save() { }
 }
@@ -64,24 +59,15 @@ public static class PlayerPrefs
 public static class Debug
 {
     public static List<string> messages = new();
-    public static bool echo;
 
-    static void Add(string line, string echoed = null)
-    {
-        messages.Add(line);
-        if (echo)
-            Console.WriteLine(echoed ?? line);
-    }
+    static void Add(string line) { messages.Add(line); }
 
     static string Text(object message) => message == null ? "Null" : message.ToString();
 
     public static void Log(object message) { Add("Log: " + Text(message)); }
-    public static void Log(object message, Object context) { Log(message); }
-    public static void LogWarning(object message) { Add("Warning: " + Text(message)); }
-    public static void LogWarning(object message, Object context) { LogWarning(message); }
     public static void LogError(object message) { Add("Error: " + Text(message)); }
     public static void LogError(object message, Object context) { LogError(message); }
-    public static void LogException(Exception exception) { Add("Exception: " + exception.GetType().Name + ": " + exception.Message, "Exception: " + exception); }
+    public static void LogException(Exception exception) { Add("Exception: " + exception.GetType().Name + ": " + exception.Message); }
     public static void LogException(Exception exception, Object context) { LogException(exception); }
 }
 
@@ -132,7 +118,6 @@ public static class Application
     public static string bundleIdentifier = "com.company.game";
     public static List<string> openedURLs = new();
 
-    public static bool isPlaying => true;
     public static int loadedLevel => Engine.activeScene;
 
     public static void OpenURL(string url) { openedURLs.Add(url); }
@@ -156,26 +141,3 @@ public sealed class RangeAttribute : PropertyAttribute
 {
     public RangeAttribute(float min, float max) { }
 }
-
-public class SpaceAttribute : PropertyAttribute
-{
-    public SpaceAttribute(float height = 8) { }
-}
-
-public class TooltipAttribute : PropertyAttribute
-{
-    public TooltipAttribute(string tooltip) { }
-}
-
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent : Attribute
-{
-    public readonly Type[] types;
-    public RequireComponent(params Type[] requiredComponents) { types = requiredComponents; }
-}
-
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class DisallowMultipleComponent : Attribute { }
-
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class ExecuteInEditMode : Attribute { }

@@ -21,7 +21,6 @@ public class Object
 
     internal virtual string GetName() => objName;
     internal virtual void SetName(string value) { objName = value; }
-    public int GetInstanceID() => id;
     public override string ToString() => name + " (" + GetType().FullName + ")";
     public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
     public override int GetHashCode() => id;
@@ -54,17 +53,13 @@ public class Object
             go.transform.root.gameObject.keepOnLoad = true;
     }
 
-    public static Object Instantiate(Object original) => Copy(original, null, true, null);
-    public static Object Instantiate(Object original, Transform parent) => Copy(original, parent, false, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Copy(original, null, true, (position, rotation));
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Copy(original, parent, true, (position, rotation));
-    public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Copy(original, null, position, rotation);
+    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Copy(original, parent, position, rotation);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
     // Copies the whole GameObject tree, then points references into the tree at the copies.
-    static Object Copy(Object original, Transform parent, bool worldSpace, (Vector3 position, Quaternion rotation)? pose)
+    static Object Copy(Object original, Transform parent, Vector3 position, Quaternion rotation)
     {
         if (Dead(original))
             throw new ArgumentException("The Object you want to instantiate is null.");
@@ -80,12 +75,8 @@ public class Object
         var root = CopyTree(source, null, map, copies);
         root.name = source.name + "(Clone)";
         root.transform.SetParentRaw(parent);
-        if (worldSpace)
-        {
-            var world = pose ?? (source.transform.position, source.transform.rotation);
-            root.transform.position = world.position;
-            root.transform.rotation = world.rotation;
-        }
+        root.transform.position = position;
+        root.transform.rotation = rotation;
         foreach (var c in copies)
             CopyFields(c, c.GetType(), map);
         if (!Engine.Loading)

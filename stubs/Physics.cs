@@ -45,7 +45,6 @@ public class SphereCollider : Collider
 public class CharacterController : Collider
 {
     public float radius = 0.5f;
-    public bool isGrounded => false;
     internal override float LocalRadius => radius;
 
     public void Move(Vector3 motion) { transform.position += motion; }
@@ -54,26 +53,19 @@ public class CharacterController : Collider
 public class Rigidbody : Component
 {
     public Vector3 velocity;
-    public float mass = 1;
-    public bool useGravity = true;
-    public bool isKinematic;
     public RigidbodyConstraints constraints;
 }
 
 public class Collision
 {
     public Collider collider;
-    public Rigidbody rigidbody;
     public GameObject gameObject => collider.gameObject;
-    public Transform transform => collider.transform;
 }
 
 public struct RaycastHit
 {
     public float distance;
-    public Vector3 point;
     public Collider collider;
-    public Transform transform => collider != null ? collider.transform : null;
 }
 
 public struct LayerMask
@@ -86,21 +78,11 @@ public struct LayerMask
     public static implicit operator LayerMask(int m) => new LayerMask { value = m };
 
     public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(names, layerName);
-
-    public static int GetMask(params string[] layerNames)
-    {
-        int m = 0;
-        foreach (var n in layerNames)
-            if (NameToLayer(n) >= 0)
-                m |= 1 << NameToLayer(n);
-        return m;
-    }
 }
 
 public static class Physics
 {
     public const int DefaultRaycastLayers = -5;
-    public const int AllLayers = -1;
 
     internal static Dictionary<(int, int), (Collider a, Collider b, bool trigger)> pairs = new();
 
@@ -121,13 +103,9 @@ public static class Physics
             if (go.activeInHierarchy)
                 foreach (var rb in go.GetComponents<Rigidbody>())
                 {
-                    if (rb.isKinematic || rb.constraints == RigidbodyConstraints.FreezeAll)
+                    if (rb.constraints == RigidbodyConstraints.FreezeAll)
                         continue;
-                    var v = rb.velocity;
-                    if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
-                    if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
-                    if ((rb.constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
-                    rb.transform.position += v * dt;
+                    rb.transform.position += rb.velocity * dt;
                 }
 
         var cols = ActiveColliders();
@@ -175,7 +153,7 @@ public static class Physics
 
     static void SendCollision(Collider self, Collider other, string message)
     {
-        var info = new Collision { collider = other, rigidbody = other.attachedRigidbody };
+        var info = new Collision { collider = other };
         Notify(self.gameObject, message, info);
         var rb = self.attachedRigidbody;
         if (rb != null && rb.gameObject != self.gameObject)
@@ -206,7 +184,7 @@ public static class Physics
             if (k <= 0)
             {
                 if (all)
-                    hits.Add(new RaycastHit { collider = c, distance = 0, point = origin });
+                    hits.Add(new RaycastHit { collider = c, distance = 0 });
                 continue;
             }
             float disc = b * b - k;
@@ -214,7 +192,7 @@ public static class Physics
                 continue;
             float t = -b - (float)Math.Sqrt(disc);
             if (t <= maxDistance)
-                hits.Add(new RaycastHit { collider = c, distance = t, point = center + (origin + d * t - center).normalized * r });
+                hits.Add(new RaycastHit { collider = c, distance = t });
         }
         hits.Sort((x, y) => x.distance.CompareTo(y.distance));
         return hits;
@@ -232,12 +210,5 @@ public static class Physics
         int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
     {
         return Cast(origin, radius, direction, maxDistance, layerMask, queryTriggerInteraction, true).ToArray();
-    }
-
-    public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
-        QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-    {
-        return ActiveColliders().FindAll(c => Accepts(c, layerMask, queryTriggerInteraction)
-            && (c.WorldCenter - position).sqrMagnitude < (c.WorldRadius + radius) * (c.WorldRadius + radius)).ToArray();
     }
 }

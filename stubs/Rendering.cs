@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace UnityEngine;
 
 public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
-public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
 public class Material : Object
 {
@@ -23,8 +22,6 @@ public class Renderer : Component
 {
     Material[] shared = new Material[1];
     List<Material> owned = new();
-
-    public bool enabled = true;
 
     public Material sharedMaterial
     {
@@ -91,13 +88,11 @@ public class Texture2D : Texture
 public class RenderTexture : Texture
 {
     public static RenderTexture active;
-    public int depth;
 
     public RenderTexture(int width, int height, int depth)
     {
         this.width = width;
         this.height = height;
-        this.depth = depth;
     }
 }
 
@@ -109,7 +104,6 @@ public class Camera : Behaviour
     public DepthTextureMode depthTextureMode;
     public bool orthographic;
     public float orthographicSize = 5;
-    public float fieldOfView = 60;
 
     // The first active, enabled camera on an object tagged "MainCamera".
     public static Camera main
@@ -133,7 +127,6 @@ public class Camera : Behaviour
 public class Canvas : Behaviour
 {
     public Camera worldCamera;
-    public RenderMode renderMode;
 }
 
 public class AnimationClip : Object
@@ -169,8 +162,6 @@ public class Animation : Behaviour
         state.clip = clip;
     }
 
-    public bool Play() => clip != null && Play(clip.name);
-
     public bool Play(string animation)
     {
         var state = this[animation];
@@ -190,12 +181,6 @@ public class Animation : Behaviour
             queue.Add(animation);
         else
             Play(animation);
-    }
-
-    public void Stop()
-    {
-        current = null;
-        queue.Clear();
     }
 
     public bool isPlaying
@@ -237,29 +222,13 @@ public class Animator : Behaviour
     public void SetBool(string name, bool value) { parameters[name] = value; }
     public void SetInteger(string name, int value) { parameters[name] = value; }
     public void SetTrigger(string name) { triggers.Add(name); }
-    public void ResetTrigger(string name) { triggers.RemoveAll(t => t == name); }
-    public float GetFloat(string name) => Get(name, 0f);
-    public bool GetBool(string name) => Get(name, false);
-    public int GetInteger(string name) => Get(name, 0);
-
-    T Get<T>(string name, T fallback)
-    {
-        object value;
-        return parameters.TryGetValue(name, out value) && value is T ? (T)value : fallback;
-    }
 }
-
-public class AudioClip : Object { }
 
 public class AudioSource : Behaviour
 {
-    public AudioClip clip;
-    public float volume = 1;
-    public bool mute;
     public bool isPlaying { get; private set; }
 
     public void Play() { isPlaying = true; }
-    public void Stop() { isPlaying = false; }
 }
 
 public class AudioListener : Behaviour { }

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform and RectTransform (local values, world computed through parents).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Transform parentT;
     internal List<Transform> children = new();
@@ -21,12 +20,6 @@ public class Transform : Component, IEnumerable
     public Vector3 localPosition { get; set; }
     public Quaternion localRotation { get; set; } = Quaternion.identity;
     public Vector3 localScale { get; set; } = Vector3.one;
-
-    public Vector3 localEulerAngles
-    {
-        get { return localRotation.eulerAngles; }
-        set { localRotation = Quaternion.Euler(value); }
-    }
 
     public Vector3 position
     {
@@ -48,8 +41,6 @@ public class Transform : Component, IEnumerable
 
     public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
     public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
 
     public Transform parent
     {
@@ -60,7 +51,6 @@ public class Transform : Component, IEnumerable
     public Transform root => parentT == null ? this : parentT.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
-    public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
     public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -102,18 +92,12 @@ public class Transform : Component, IEnumerable
         return Divide(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
     }
 
-    public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-    public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
     public void LookAt(Vector3 worldPosition, Vector3 worldUp)
     {
         var direction = worldPosition - position;
         if (direction.sqrMagnitude > 1e-10f)
             rotation = Quaternion.LookRotation(direction, worldUp);
     }
-
-    public void Translate(Vector3 translation) { position += rotation * translation; }
-    public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
     static Vector3 Divide(Vector3 a, Vector3 b) =>
         new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class UnityEvent
@@ -14,29 +13,12 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
         {
             foreach (var call in listeners.ToArray())
                 call();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        List<UnityAction<T0>> listeners = new();
-
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (var call in listeners.ToArray())
-                call(arg0);
         }
     }
 }
@@ -55,11 +37,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         float fill = 1;
         public Sprite sprite;
-        public Type type;
 
         public float fillAmount
         {
@@ -85,43 +64,21 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
         float current;
         public float minValue = 0;
         public float maxValue = 1;
-        public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
         {
             get { return current; }
-            set
-            {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == current)
-                    return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
+            set { current = Mathf.Clamp(value, minValue, maxValue); }
         }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : MonoBehaviour
-    {
-        public static EventSystem current { get; set; }
-
-        void OnEnable() { current = this; }
-
-        void OnDisable()
-        {
-            if (current == this)
-                current = null;
-        }
-    }
+    public class EventSystem : MonoBehaviour { }
 
     public class BaseEventData
     {
@@ -133,7 +90,5 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
     }
 }
