@@ -33,6 +33,5 @@ public class SkinsShop : ShopPanel
     {
         base.Initialize();
         instance = this;
-        selectedSkin = PlayerPrefs.GetInt("selectedSkin");
     }
 }
