@@ -101,8 +101,6 @@ public sealed class GameObject : Object
         return default(T);
     }
 
-    public Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c));
-
     public T[] GetComponents<T>()
     {
         var list = new List<T>();

@@ -9,8 +9,7 @@ public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 [Flags]
 public enum RigidbodyConstraints
 {
-    None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-    FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+    None = 0, FreezeAll = 126
 }
 
 public class Collider : Component
