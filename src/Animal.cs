@@ -97,6 +97,12 @@ public class Animal : MonoBehaviour
 		foreach (Ability ability in abilities)
 		{
 			ability.UpdateLevel();
+			// A stat AbilityStart filled is filled again to its levelled maximum.
+			StatAbility stat = ability as StatAbility;
+			if (stat != null && stat.Value > 0f)
+			{
+				stat.UpdateToMaxValue();
+			}
 		}
 		health = GetAbility<Health>();
 		if (health != null)

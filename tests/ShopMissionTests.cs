@@ -37,6 +37,7 @@ public class ShopMissionTests
         Engine.Step();
         Assert.Equal(1, Play.Ability<Health>().level);
         Assert.Equal(140, Play.Ability<Health>().maxValue);
+        Assert.Equal(140, Play.Ability<Health>().Value);
     }
 
     [Fact]
