@@ -124,6 +124,9 @@ public class AttackAbility : ActiveAbility {
 					Health healthComponent = animalComponent.GetAbility<Health>();
 					if (healthComponent != null)
 					{
+						// A dead animal takes no blow, so it does not use up a single-target attack.
+						if (healthComponent.Value <= 0f)
+							continue;
 						// Missions, records and the heal apply only when ApplyDamage returns true.
 						if (healthComponent.ApplyDamage(damage * damageMultiplier, true, true))
 						{
@@ -169,16 +172,12 @@ public class AttackAbility : ActiveAbility {
                                 }
 
 							}
-
-							// Stops after the first target for which ApplyDamage returned true;
-							// other targets keep being hit. That target also gets no health bar
-							// update.
-							if (singeAnimalPerAttack)
-								break;
 						}
 
 						if (playerAbility && !LANRIDOR.GameManager.Instance.IsAngryAnimal)
                             ShowEnemyHealth(healthComponent.Value / healthComponent.maxValue);
+						if (singeAnimalPerAttack)
+							break;
 					}
 					else
 						Debug.Log("There is no Health on " + animalComponent.name + ". Make sure everything is fine.");

@@ -133,8 +133,11 @@ public class AnimalTests
         Calm();
         Play.Place("Deer", V(0, 1));
         Play.Place("Cub", V(1, 0));
+        Play.Place("Wolf", V(-1, 0));
         var a = Ab<AttackAbility>();
         var d = Ab<Health>("Deer");
+        var w = Ab<Health>("Wolf");
+        var wv = w.Value;
         var bar = a.enemyHealthBar;
         a.level = 2;
         a.UpdateLevel();
@@ -143,6 +146,7 @@ public class AnimalTests
         Assert.Equal(100, d.Value);
         Engine.Run(0.3f);
         Assert.Equal(82, d.Value);
+        Assert.Equal(wv, w.Value);
         Assert.Equal(100, Ab<Health>("Cub").Value);
         Assert.True(bar.gameObject.activeSelf);
         Assert.Equal(0.82f, bar.fillAmount, 3);
@@ -155,8 +159,13 @@ public class AnimalTests
         a.Act();
         Engine.Run(0.3f);
         Assert.Equal(0, d.Value);
+        Assert.Equal(wv, w.Value);
+        Assert.Equal(0, bar.fillAmount);
         Assert.True(h.Value >= 86);
         Assert.Contains("predators", Play.Text("TaskName"));
+        a.Act();
+        Engine.Run(0.3f);
+        Assert.Equal(wv - 18, w.Value, 3);
         Engine.Run(3);
         Assert.False(bar.gameObject.activeSelf);
     }
