@@ -17,11 +17,11 @@ public class SprintAbility : PassiveAbility {
             gameObject.SetActive(false);
             return;
         }
-        moveAbilities = GetAbilities<MoveAbility>();
-        endurance = GetAbility<Endurance>();
         // The ability adds itself as a deactivator, so sprint stays off until Enable removes that
         // entry.
         AddDeactivator(this); //отключать бег по умолчанию
+        moveAbilities = GetAbilities<MoveAbility>();
+        endurance = GetAbility<Endurance>();
     }
 
     void Update()
@@ -49,17 +49,22 @@ public class SprintAbility : PassiveAbility {
 
     public void Enable()
     {
-        // The check on active keeps the multiplier from being applied twice; the matching Disable
-        // divides by the same factor.
+        // Lifts only the ability's own hold; the boost comes with OnActivate once no other holder
+        // keeps sprint off.
         if ((!active) && (endurance.Value>0) )
         {
             RemoveDeactivator(this);
-            foreach (var moveAbility in moveAbilities)
-            {
-                // The factor is indexed by level, so perLevelSpeedMultipliers needs more entries
-                // than the highest level.
-                moveAbility.speedMultiplyer *= perLevelSpeedMultipliers[level];
-            }
+        }
+    }
+
+    protected override void OnActivate()
+    {
+        base.OnActivate();
+        foreach (var moveAbility in moveAbilities)
+        {
+            // The factor is indexed by level, so perLevelSpeedMultipliers needs more entries
+            // than the highest level.
+            moveAbility.speedMultiplyer *= perLevelSpeedMultipliers[level];
         }
     }
 
@@ -68,15 +73,20 @@ public class SprintAbility : PassiveAbility {
 
     public void Disable()
     {
-        if (active)
+        AddDeactivator(this);
+    }
+
+    protected override void OnDeactivate()
+    {
+        base.OnDeactivate();
+        // A hold added before AbilityStart finds no boost to take back.
+        if (moveAbilities == null)
+            return;
+        foreach (var moveAbility in moveAbilities)
         {
-            AddDeactivator(this);
-            foreach (var moveAbility in moveAbilities)
-            {
-                // The same factor is divided back out, so level must not change while sprinting or
-                // speed drifts.
-                moveAbility.speedMultiplyer /= perLevelSpeedMultipliers[level];
-            }
+            // The same factor is divided back out, so level must not change while sprinting or
+            // speed drifts.
+            moveAbility.speedMultiplyer /= perLevelSpeedMultipliers[level];
         }
     }
 

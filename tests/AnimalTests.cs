@@ -250,6 +250,7 @@ public class AnimalTests
         Assert.True(s.controls.activeSelf);
         Assert.False(s.diveButton.activeSelf);
         Assert.False(sp.active);
+        Assert.Equal(1f, s.speedMultiplyer);
         Assert.False(p.useGravity);
         var x = p.transform.position;
         s.Up(true);
@@ -261,6 +262,15 @@ public class AnimalTests
         Assert.False(s.controls.activeSelf);
         Assert.True(sp.active);
         Assert.True(p.useGravity);
+        Assert.Equal(1.5f, Ab<MoveAbility>().speedMultiplyer);
+        Play.Place("Player", V(30, -30));
+        Engine.Step();
+        s.Activate();
+        sp.Disable();
+        Play.Place("Player", V(0, 0));
+        Engine.Step();
+        Assert.False(sp.active);
+        Assert.Equal(1f, Ab<MoveAbility>().speedMultiplyer);
         FlyAbility f = null;
         Engine.Load(() =>
         {

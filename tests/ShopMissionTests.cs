@@ -33,6 +33,7 @@ public class ShopMissionTests
         var sp = Play.Ability<SprintAbility>();
         sp.Enable();
         Assert.False(sp.active);
+        Assert.Equal(1f, Play.Ability<MoveAbility>().speedMultiplyer);
         SceneManager.LoadScene("Game");
         Engine.Step();
         Assert.Equal(1, Play.Ability<Health>().level);
