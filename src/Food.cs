@@ -110,6 +110,7 @@ public class Food : MonoBehaviour
                 else
                 {
                     progress = 0;
+                    return 1 - was;
                 }
 			}
 		}

@@ -560,7 +560,8 @@ public class AnimalTests
         Assert.Equal(0.5f, f.Eat(e, 5));
         Assert.Equal(0.5f, f.Eat(e, 10));
         d.infinite = true;
-        d.Eat(e, 10);
+        d.Eat(e, 5);
+        Assert.Equal(0.5f, d.Eat(e, 10));
         Assert.Equal(0, d.progress);
         Engine.Run(1.1f);
         Assert.True(f == null);
