@@ -347,7 +347,7 @@ public class SceneTests
         int d = (int)DateTime.Today.ToOADate();
         Load("Menu");
         Assert.Equal(d, PlayerPrefs.GetInt("dailyRewardFirstDay"));
-        foreach (var (f, n) in new[] { (d, 0), (d - 1, 1), (d - 9, 2) })
+        foreach (var (f, n) in new[] { (d, 0), (d - 1, 1), (d - 9, 2), (d + 1, 0) })
         {
             PlayerPrefs.SetInt("dailyRewardFirstDay", f);
             Load("Menu");

@@ -5,7 +5,7 @@ namespace LANRIDOR
 {
     /// <summary>
     /// Shows today's daily reward image. Days count from the first day the screen was shown and wrap
-    /// at dayImages.Length.
+    /// at dayImages.Length; a day before the first (clock set back) counts as the first.
     /// </summary>
     public class DailyReward : MonoBehaviour
     {
@@ -21,7 +21,7 @@ namespace LANRIDOR
             {
                 PlayerPrefs.SetInt("dailyRewardFirstDay", today);
             }
-            currentDay = (today - PlayerPrefs.GetInt("dailyRewardFirstDay")) % dayImages.Length;
+            currentDay = Mathf.Max(0, today - PlayerPrefs.GetInt("dailyRewardFirstDay")) % dayImages.Length;
         }
 
         // Use this for initialization
