@@ -127,7 +127,7 @@ public static class Scenes
         var gm = Add<GameManager>("GameManager");
         gm.cameraMain = camera;
         gm.otherCamera = mapCamera;
-        gm.backgroundCamImage = Add<RawImage>("Background", canvas);
+        gm.backgroundCamImage = Obj("Background", canvas, false).AddComponent<RawImage>();
         gm.noMoneyPanel = Obj("NoMoneyPanel", canvas, false);
         gm.loadingPanel = Obj("LoadingPanel", canvas);
         gm.infoText = Add<Text>("Info", canvas);

@@ -30,6 +30,7 @@ public class GameTests
     public void J2_Panels_switch_state_time_and_cameras()
     {
         var gm = Play.Game();
+        Assert.False(On("Background"));
         gm.ButtonPause(true);
         Assert.Equal(S.Pause, gm.state);
         Assert.True(Time.timeScale == 0 && On("PausePanel") && !On("GamePanel"));
