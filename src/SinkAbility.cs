@@ -55,6 +55,10 @@ public class SinkAbility : PassiveAbility
             return true;
         }
 
+        // Another object entering ends sinking only once no water is left inside the trigger.
+        if(trigger.collidedObjects.Exists(o => o.layer == waterLayer))
+            return false;
+
         isSinked = false;
         
         if(sinkCoroutine != null)

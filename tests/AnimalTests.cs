@@ -302,6 +302,11 @@ public class AnimalTests
         var first = h.maxValue - h.Value;
         Engine.Run(1);
         Assert.True(first > 0 && h.maxValue - h.Value - first > first);
+        Play.Place("Deer", V(31, -30));
+        Engine.Step();
+        var hurt = h.Value;
+        Engine.Run(1);
+        Assert.True(h.Value < hurt);
         Play.Place("Player", V(0, 0));
         Engine.Step();
         var left = h.Value;
