@@ -73,6 +73,8 @@ public class GameTests
         Assert.True(Time.timeScale == 0 && On("WinPanel") && On("StarEnabled1") && !On("StarEnabled2") && On("StarDisabled2"));
         Assert.Equal(2, PlayerPrefs.GetInt("levelStars1"));
         Assert.Equal(400, PlayerPrefs.GetInt("scores"));
+        gm.AddMoney(10);
+        Assert.Equal(410, PlayerPrefs.GetInt("scores"));
     }
 
     [Fact]

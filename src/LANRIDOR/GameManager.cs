@@ -218,8 +218,8 @@ namespace LANRIDOR
 
             int stars = 0;
 
-            // The level score is added to saved money before the stars are computed.
-            PlayerPrefs.SetInt("scores", PlayerPrefs.GetInt("scores") + ScoresOnCurrentLevel);
+            // The level score is added to the money before the stars are computed.
+            AddMoney(ScoresOnCurrentLevel);
 
             SetGameState(GameState.Win);
             if (LANRIDORFlurry.Instance) LANRIDORFlurry.Instance.pSetEventStr("Win Level " + PlayerPrefs.GetInt("levelCurrent"));
