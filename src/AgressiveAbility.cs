@@ -85,6 +85,8 @@ public class AgressiveAbility : PassiveAbility
 				// null target.
 				pathFinder.target = animal.transform;
 				triggerCollider.itemCheckers.Remove(this);
+				// Exits are no longer reported, so the animals seen during this chase are forgotten.
+				otherAnimals.Clear();
 			}
 		}
 		// Movement is held and an attack made only while an enemy-side animal is inside the

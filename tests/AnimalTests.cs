@@ -327,6 +327,17 @@ public class AnimalTests
         Play.Place("Player", V(0, -60));
         Engine.Run(1);
         Assert.False(w.activated);
+        Play.Place("Wolf", V(0, -48));
+        Engine.Run(6);
+        Play.Place("Wolf", V(0, -98));
+        Play.Place("Player", V(0, -100));
+        for (int i = 0; i < 60 && w.activated; i++)
+            Engine.Step();
+        Play.Place("Player", V(0, -140));
+        Engine.Run(1);
+        Play.Place("Player", V(0, -110));
+        Engine.Run(8);
+        Assert.True(w.activated && D("Wolf") < 3);
     }
 
     [Fact]
