@@ -81,8 +81,11 @@ public class SceneTests
         Assert.Equal(2, h.animation["bite"].speed);
         Assert.Same(bite, h.currentAction);
         Assert.Contains(Ev("Tap Review App PW"), Events);
+        h.animation.gameObject.AddComponent<GameSceneFlurryEvents>();
+        h.actions[2].events = new[] { new CharacterAction.AnimationEvent { functionName = "MoreGamesButtonClick" } };
         h.SetBool("eat", false);
         Assert.True(h.animation.IsPlaying("bite"));
+        Assert.Contains(Ev("Tap More Games PW"), Events);
     }
 
     [Fact]
