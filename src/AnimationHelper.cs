@@ -57,8 +57,9 @@ public class AnimationsHelper : MonoBehaviour {
 
 	void Update()
 	{
-		// Legacy mode only: once the current clip stops, currentAction is resynced from the
-		// Animation's clip. currentAction must already be set.
+		// Legacy mode only: once the current clip stops, currentAction is resynced to the action
+		// whose clip now plays, or to the Animation's default clip when none plays. currentAction
+		// must already be set.
 		if(animator == null)
 		{
 			if(animation.IsPlaying(currentAction.animationName))
@@ -67,7 +68,7 @@ public class AnimationsHelper : MonoBehaviour {
 			{
 				foreach(var action in actions)
 				{
-					if(action.animationName == animation.clip.name)
+					if(animation.IsPlaying(action.animationName) || (!animation.isPlaying && action.animationName == animation.clip.name))
 					{
 						currentAction = action;
 						break;

@@ -86,6 +86,9 @@ public class SceneTests
         h.SetBool("eat", false);
         Assert.True(h.animation.IsPlaying("bite"));
         Assert.Contains(Ev("Tap More Games PW"), Events);
+        h.SetBool("idle", false);
+        Engine.Run(1.6f);
+        Assert.Equal("idle", h.currentAction.name);
     }
 
     [Fact]
