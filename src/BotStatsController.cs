@@ -31,7 +31,10 @@ public class BotStatsController : MonoBehaviour
 	void Awake()
 	{
 		if(Instance != null)
+		{
 			Destroy(gameObject);
+			return;
+		}
 
 		Instance = this;
 

@@ -528,6 +528,9 @@ public class AnimalTests
         Assert.Equal(0.3f, Ab<AttackAbility>("Wolf").animationDuration, 4);
         Assert.Equal(0, BotStatsController.Instance.GetHealthByType(MobType.KiilerBossBig));
         Assert.Equal(0, BotStatsController.Instance.GetMaxSpeedByType(MobType.None));
+        var stats = BotStatsController.Instance;
+        Scenes.Add<BotStatsController>("Second");
+        Assert.Same(stats, BotStatsController.Instance);
     }
 
     [Fact]
