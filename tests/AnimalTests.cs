@@ -531,6 +531,13 @@ public class AnimalTests
         var stats = BotStatsController.Instance;
         Scenes.Add<BotStatsController>("Second");
         Assert.Same(stats, BotStatsController.Instance);
+        stats.parameters[0].minAttackSpeed = 0.5f;
+        for (int i = 0; i < 3; i++)
+        {
+            var w = Object.Instantiate(A("Wolf"), V(500, 0), Quaternion.identity);
+            Engine.Step();
+            Assert.InRange(w.GetAbility<AttackAbility>().animationDuration, 0.15f, 0.3f);
+        }
     }
 
     [Fact]
