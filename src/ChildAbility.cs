@@ -75,6 +75,11 @@ public class ChildAbility : PassiveAbility
 	public override void Act()
 	{
 		base.Act();
+		// A child without a home has nowhere to roam.
+		if ((Object)home == (Object)null)
+		{
+			return;
+		}
 		// Each tick picks a fresh point within eatFoodRadius of home on each axis, so with radius
 		// 0.5 the child roams a 1 by 1 square.
 		float x = Random.Range(-1f, 1f) * eatFoodRadius;

@@ -469,6 +469,9 @@ public class AnimalTests
         mk.Restart();
         Assert.Equal(0, PlayerPrefs.GetInt("childsCount"));
         Calm();
+        Object.Instantiate(A("Cub"), V(6, -4), Quaternion.identity).GetAbility<ChildAbility>().home = null;
+        Engine.Run(1);
+        Assert.DoesNotContain(Debug.messages, m => m.StartsWith("Exception"));
         var c = Ab<ChildAbility>("Cub");
         c.GrowUp();
         Assert.False(c.active);
