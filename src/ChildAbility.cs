@@ -103,7 +103,7 @@ public class ChildAbility : PassiveAbility
 
 	public void GrowUp()
 	{
-		parent.RemoveDeactivator(this);
+		peacefulAbility.RemoveDeactivator(this);
 		allyAbility.RemoveDeactivator(this);
 		AddDeactivator(this);
 		moveAbility.speedMultiplyer = 1f;

@@ -475,7 +475,7 @@ public class AnimalTests
         var c = Ab<ChildAbility>("Cub");
         c.GrowUp();
         Assert.False(c.active);
-        Assert.True(Ab<AllyAbility>("Cub").active);
+        Assert.True(Ab<AllyAbility>("Cub").active && Ab<PeacefulAbility>("Cub").active);
         Assert.Equal(Vector3.one * 0.75f, T("Cub").localScale);
     }
 
