@@ -65,7 +65,7 @@ public class CustomizeFlowerAbility : CustomizeAbillity
 
                     // The draw repeats only while selected stays negative. After three tries it
                     // falls back to the first material so the loop ends.
-                    if(++attempt >= 3)
+                    if(++attempt >= 3 && selected < 0)
                         selected = 0;
 
                 } while (selected < 0);
