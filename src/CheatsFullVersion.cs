@@ -26,11 +26,15 @@ public class CheatsFullVersion : MonoBehaviour
 		screenRightEdge = screenLeftEdge * 3;
 		heightScreen = Screen.height;
 
-		// The unlock persists, so once activated the code stops listening.
+		// The unlock persists, so once activated the buttons show at once and the code stops listening.
 		if (!PlayerPrefs.HasKey ("CheatsActivated")) {
 			PlayerPrefs.SetInt ("CheatsActivated", 0);
 		} else {
 			isCheatsActivated = PlayerPrefs.GetInt ("CheatsActivated") == 1;
+			if (isCheatsActivated && AddMoneyButton && ClearDataButton) {
+				AddMoneyButton.SetActive (true);
+				ClearDataButton.SetActive (true);
+			}
 		}
 	}
 
