@@ -517,6 +517,8 @@ namespace LANRIDOR
                                 if (currentPanel.useMainCam && !p.useMainCam)
                                 {
                                     cameraMain.targetTexture = mainScreenRenderTexture;
+                                    if (tempTexture2D != null)
+                                        Destroy(tempTexture2D);
                                     tempTexture2D = RTImage(cameraMain);
                                     cameraMain.targetTexture = null;
                                     backgroundCamImage.texture = mainScreenRenderTexture;
