@@ -61,7 +61,7 @@ public class AgressiveAbility : PassiveAbility
 				// The release test measures from this spot, not from the animal, so chasing the
 				// player does not stretch the leash.
 				agressiveStartPos = animal.transform.position;
-				if ((Object)peaceful != (Object)null)
+				if (peaceful != null)
 				{
 					peaceful.AddDeactivator(this);
 				}
@@ -77,7 +77,7 @@ public class AgressiveAbility : PassiveAbility
 			if (sqrStartDistance > letItGoRadiusSquared)
 			{
 				activated = false;
-				if ((Object)peaceful != (Object)null)
+				if (peaceful != null)
 				{
 					peaceful.RemoveDeactivator(this);
 				}
@@ -112,11 +112,11 @@ public class AgressiveAbility : PassiveAbility
 	public override bool CheckItem(GameObject item)
 	{
 		Animal component = item.GetComponent<Animal>();
-		if ((Object)component != (Object)null && component.side != animal.side)
+		if (component != null && component.side != animal.side)
 		{
 			otherAnimals.Add(component);
 			Health ability = component.GetAbility<Health>();
-			if ((Object)ability != (Object)null)
+			if (ability != null)
 			{
 				// Unsubscribed in UncheckItem only when the animal was still in the list.
 				ability.Death += RecheckAnimals;
@@ -128,10 +128,10 @@ public class AgressiveAbility : PassiveAbility
 	public override void UncheckItem(GameObject item)
 	{
 		Animal component = item.GetComponent<Animal>();
-		if ((Object)component != (Object)null && otherAnimals.Remove(component))
+		if (component != null && otherAnimals.Remove(component))
 		{
 			Health ability = component.GetAbility<Health>();
-			if ((Object)ability != (Object)null)
+			if (ability != null)
 			{
 				ability.Death -= RecheckAnimals;
 			}

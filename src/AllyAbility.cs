@@ -54,12 +54,12 @@ public class AllyAbility : PassiveAbility
 	{
 		// Only player-owned allies in this mode count against the pack limit, so only they hand
 		// the slot back on death.
-		if ((Object)ally == (Object)Player.Instance && GameManager.Instance.IsAngryAnimal)
+		if (ally == Player.Instance && GameManager.Instance.IsAngryAnimal)
 		{
 			// Unsubscribing first keeps a second Death event from decrementing spawned twice.
 			health.Death -= OnDeath;
 			SizeOfPackAbility ability = ally.GetAbility<SizeOfPackAbility>();
-			if ((Object)ability != (Object)null)
+			if (ability != null)
 			{
 				ability.spawned--;
 			}
@@ -78,7 +78,7 @@ public class AllyAbility : PassiveAbility
 		{
 			return;
 		}
-		if ((Object)pathFindAbility.target == (Object)null)
+		if (pathFindAbility.target == null)
 		{
 			pathFindAbility.target = ally.transform;
 		}
@@ -107,15 +107,15 @@ public class AllyAbility : PassiveAbility
 		foreach (RaycastHit hit in hits)
 		{
 			Animal component = hit.collider.GetComponent<Animal>();
-			if ((Object)component != (Object)null)
+			if (component != null)
 			{
 				AgressiveAbility ability = component.GetAbility<AgressiveAbility>();
-				if ((Object)ability != (Object)null && ability.activated)
+				if (ability != null && ability.activated)
 				{
 					// The last activated aggressor among the hits wins the target.
 					pathFindAbility.target = component.transform;
 				}
-				else if ((Object)component == (Object)ally)
+				else if (component == ally)
 				{
 					allyNearby = true;
 				}
@@ -134,7 +134,7 @@ public class AllyAbility : PassiveAbility
 		Animal component = item.GetComponent<Animal>();
 		// Only aggressors already chasing something are taken as enemies; one activating later
 		// inside the trigger is not added.
-		if ((Object)component != (Object)null && component.GetAbility<AgressiveAbility>() != null && component.GetAbility<AgressiveAbility>().activated)
+		if (component != null && component.GetAbility<AgressiveAbility>() != null && component.GetAbility<AgressiveAbility>().activated)
 		{
 			enemies.Add(component.GetAbility<AgressiveAbility>());
 		}
@@ -144,7 +144,7 @@ public class AllyAbility : PassiveAbility
 	public override void UncheckItem(GameObject item)
 	{
 		Animal component = item.GetComponent<Animal>();
-		if ((Object)component != (Object)null && component.GetAbility<AgressiveAbility>() != null)
+		if (component != null && component.GetAbility<AgressiveAbility>() != null)
 		{
 			enemies.Remove(component.GetAbility<AgressiveAbility>());
 		}
@@ -155,16 +155,16 @@ public class AllyAbility : PassiveAbility
 	{
 		// Removed from the bot manager first so that manager no longer drives this animal once it
 		// follows the owner.
-		BotManager.Instance.RemoveBot((object)this.animal as Bot);
+		BotManager.Instance.RemoveBot(this.animal as Bot);
 		peacefulAbility.AddDeactivator(this);
 		isAlly = true;
 		ally = animal;
 		this.animal.side = Animal.Side.Ally;
 		pathFindAbility.target = ally.transform;
 		triggerCollider.itemCheckers.Add(this);
-		if ((Object)ally == (Object)Player.Instance && GameManager.Instance.IsAngryAnimal)
+		if (ally == Player.Instance && GameManager.Instance.IsAngryAnimal)
 		{
-			if ((bool)(Object)RecordsCounter.Instance)
+			if (RecordsCounter.Instance)
 			{
 				RecordsCounter.Instance.allies++;
 				RecordsCounter.Instance.spawnedAnimals++;
@@ -175,7 +175,7 @@ public class AllyAbility : PassiveAbility
 	protected override void OnDestroy()
 	{
 		base.OnDestroy();
-		if ((Object)ally != (Object)null)
+		if (ally != null)
 		{
 			ally.GetAbility<GetAllysAbility>().allies.Remove(this);
 		}

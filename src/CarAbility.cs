@@ -19,7 +19,7 @@ public class CarAbility : PassiveAbility
 	public override void Act()
 	{
 		base.Act();
-		if ((Object)pathFind.target == (Object)null || pathFind.TargetReached)
+		if (pathFind.target == null || pathFind.TargetReached)
 		{
 			pathFind.target = GamePrefabs.Instance.carPoints.RandomItem();
 		}
@@ -28,26 +28,26 @@ public class CarAbility : PassiveAbility
 	public override void AnimalOnCollisionEnter(Collision col)
 	{
 		Animal component = col.gameObject.GetComponent<Animal>();
-		if ((Object)component != (Object)null && component.side != animal.side)
+		if (component != null && component.side != animal.side)
 		{
 			// Unregistering and self-deactivating right away keeps one crash from being handled
 			// twice.
 			animal.collisionCheckers.Remove(this);
 			AddDeactivator(this);
 			animal.rb.constraints = RigidbodyConstraints.FreezeAll;
-			if ((Object)animal.cc != (Object)null)
+			if (animal.cc != null)
 			{
 				animal.cc.enabled = false;
 			}
 			Health ability = component.GetAbility<Health>();
-			if ((Object)ability != (Object)null)
+			if (ability != null)
 			{
 				ability.ApplyDamage(50f, false, true);
 			}
 			// The wreck stays in the world for 120 seconds before removal.
 			Object.Destroy(base.gameObject, 120f);
 			Health ownHealth = animal.GetAbility<Health>();
-			if ((Object)ownHealth != (Object)null)
+			if (ownHealth != null)
 			{
 				ownHealth.ApplyDamage(float.PositiveInfinity, true, true);
 			}

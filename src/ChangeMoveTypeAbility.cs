@@ -29,15 +29,15 @@ public class ChangeMoveTypeAbility : PassiveAbility
 		base.Act();
 		// The target's Animal is looked up only when the target changes; a null target keeps the
 		// previous targetAnimal.
-		if (!((Object)prevTarget == (Object)pathFind.target))
+		if (prevTarget != pathFind.target)
 		{
 			prevTarget = pathFind.target;
-			if ((Object)prevTarget != (Object)null)
+			if (prevTarget != null)
 			{
 				targetAnimal = pathFind.target.GetComponent<Animal>();
 			}
 		}
-		if (!((Object)targetAnimal != (Object)null))
+		if (targetAnimal == null)
 		{
 			return;
 		}
@@ -57,7 +57,7 @@ public class ChangeMoveTypeAbility : PassiveAbility
 			}
 			// Matching by type name lets two instances of the same move class pair up.
 			MoveAbility moveAbility = moves.Find((MoveAbility o) => o.GetType().Name.Equals(abilities[0].GetType().Name));
-			if ((Object)moveAbility != (Object)null)
+			if (moveAbility != null)
 			{
 				ChangeMoveType(moveAbility);
 				break;
@@ -70,7 +70,7 @@ public class ChangeMoveTypeAbility : PassiveAbility
 	{
 		foreach (MoveAbility otherMove in moves)
 		{
-			if ((Object)otherMove != (Object)move)
+			if (otherMove != move)
 			{
 				// Each move deactivates itself as its own key, so the matching RemoveDeactivator
 				// on the chosen one clears exactly that entry.

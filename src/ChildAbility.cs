@@ -46,7 +46,7 @@ public class ChildAbility : PassiveAbility
 		allyAbility = GetAbility<AllyAbility>();
 		moveAbility = GetAbility<MoveAbility>();
 		healthAbility = GetAbility<Health>();
-		if ((Object)parentFemale != (Object)null)
+		if (parentFemale != null)
 		{
 			parentAllyAbility = parentFemale.GetAbility<AllyAbility>();
 			parentAllyAbility.AddDeactivator(this);
@@ -58,7 +58,7 @@ public class ChildAbility : PassiveAbility
 		}
 		peacefulAbility.AddDeactivator(this);
 		allyAbility.AddDeactivator(this);
-		if ((Object)home != (Object)null)
+		if (home != null)
 		{
 			runTargetTransform = new GameObject("childRunTarget").transform;
 			runTargetTransform.position = home.position;
@@ -76,7 +76,7 @@ public class ChildAbility : PassiveAbility
 	{
 		base.Act();
 		// A child without a home has nowhere to roam.
-		if ((Object)home == (Object)null)
+		if (home == null)
 		{
 			return;
 		}
@@ -110,7 +110,7 @@ public class ChildAbility : PassiveAbility
 		// A grown child is set to three quarters of full scale, and the mother is removed shortly
 		// after.
 		animal.transform.localScale = Vector3.one * 0.75f;
-		if ((Object)parentFemale != (Object)null)
+		if (parentFemale != null)
 		{
 			Object.Instantiate(GamePrefabs.Instance.childGrowUpParticles, animal.transform.position, Quaternion.identity);
 			Object.Destroy(parentFemale.gameObject, 0.1f);

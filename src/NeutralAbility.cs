@@ -19,7 +19,7 @@ public class NeutralAbility : PassiveAbility
 		health = GetAbility<Health>();
 		peacefulAbility = GetAbility<PeacefulAbility>();
 		agressiveAbility = GetAbility<AgressiveAbility>();
-		if ((Object)agressiveAbility != (Object)null)
+		if (agressiveAbility != null)
 		{
 			agressiveAbility.AddDeactivator(this);
 		}
@@ -30,11 +30,11 @@ public class NeutralAbility : PassiveAbility
 		base.Act();
 		if (health.Value < health.maxValue)
 		{
-			if ((Object)peacefulAbility != (Object)null)
+			if (peacefulAbility != null)
 			{
 				peacefulAbility.AddDeactivator(this);
 			}
-			if ((Object)agressiveAbility != (Object)null)
+			if (agressiveAbility != null)
 			{
 				agressiveAbility.RemoveDeactivator(this);
 			}

@@ -93,7 +93,7 @@ public class SuperAttackAbility : ActiveAbility {
                     {
                         if (lethal)
                         {
-                            if ((GameManager.Instance.IsAngryAnimal) && ((bool)RecordsCounter.Instance)) RecordsCounter.Instance.killedAnimals++;
+                            if ((GameManager.Instance.IsAngryAnimal) && (RecordsCounter.Instance)) RecordsCounter.Instance.killedAnimals++;
                             // Reward tiers: peaceful animals pay 50 and heal 30% of max health,
                             // bosses pay 3500, other predators 100.
                             if (otherAnimal.GetAbility<AgressiveAbility>() == null)
@@ -104,7 +104,7 @@ public class SuperAttackAbility : ActiveAbility {
                             }
                             else if (otherAnimal.GetAbility<NeutralAbility>() != null)
                             {
-                                if ((GameManager.Instance.IsAngryAnimal) && ((bool)RecordsCounter.Instance)) RecordsCounter.Instance.killedReward++;
+                                if ((GameManager.Instance.IsAngryAnimal) && (RecordsCounter.Instance)) RecordsCounter.Instance.killedReward++;
                             }
                             else if (otherAnimal.GetAbility<BossAbility>() != null)
                             {
@@ -112,14 +112,14 @@ public class SuperAttackAbility : ActiveAbility {
                                 GameManager.Instance.AddMoney(3500);
                                 Mission.Progress(TaskType.KillPredator);
                                 Mission.Progress(TaskType.KillBoss);
-                                if ((GameManager.Instance.IsAngryAnimal) && ((bool)RecordsCounter.Instance)) RecordsCounter.Instance.killedReward += 10;
+                                if ((GameManager.Instance.IsAngryAnimal) && (RecordsCounter.Instance)) RecordsCounter.Instance.killedReward += 10;
                             }
                             else
                             {
                                 //просто хищник
                                 GameManager.Instance.AddMoney(100);
                                 Mission.Progress(TaskType.KillPredator);
-                                if ((GameManager.Instance.IsAngryAnimal) && ((bool)RecordsCounter.Instance)) RecordsCounter.Instance.killedReward += 1.5f;
+                                if ((GameManager.Instance.IsAngryAnimal) && (RecordsCounter.Instance)) RecordsCounter.Instance.killedReward += 1.5f;
                             }
                         }
                     }
