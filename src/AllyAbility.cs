@@ -84,7 +84,7 @@ public class AllyAbility : PassiveAbility
 		}
 		if (enemies.Count > 0)
 		{
-			float allyDistance = Vector3.Distance(ally.transform.position, base.transform.position);
+			float allyDistance = Vector3.Distance(ally.transform.position, transform.position);
 			// Straying farther than maxPlayerDistance from the owner drops every tracked enemy, so
 			// the ally returns instead of chasing on.
 			if (allyDistance > maxPlayerDistance)

@@ -18,7 +18,7 @@ public class BossAbility : PassiveAbility
 		// A separate marker object fixes the home point, since the boss's own transform moves;
 		// parenting it under the map marks container keeps it in the scene.
 		startPos = new GameObject("BossStartPos").transform;
-		startPos.position = base.transform.position;
+		startPos.position = transform.position;
 		startPos.SetParent(GameManager.Instance.mapMarksContainer);
 		agressiveAbility = GetAbility<AgressiveAbility>();
 		pathFindAbility = GetAbility<PathFindAbility>();

@@ -45,7 +45,7 @@ public class CarAbility : PassiveAbility
 				ability.ApplyDamage(50f, false, true);
 			}
 			// The wreck stays in the world for 120 seconds before removal.
-			Object.Destroy(base.gameObject, 120f);
+			Object.Destroy(gameObject, 120f);
 			Health ownHealth = animal.GetAbility<Health>();
 			if (ownHealth != null)
 			{

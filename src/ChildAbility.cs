@@ -54,7 +54,7 @@ public class ChildAbility : PassiveAbility
 			parentPeacefulAbility.AddDeactivator(this);
 			parentPathFindAbility = parentFemale.GetAbility<PathFindAbility>();
 			// The mother is pointed at the child so she stays near it.
-			parentPathFindAbility.target = base.transform;
+			parentPathFindAbility.target = transform;
 		}
 		peacefulAbility.AddDeactivator(this);
 		allyAbility.AddDeactivator(this);
@@ -92,7 +92,7 @@ public class ChildAbility : PassiveAbility
 	{
 		base.OnDestroy();
 		// The counter drops only when the object is inactive and its health is exactly zero.
-		if (base.gameObject.activeInHierarchy || healthAbility.Value != 0f)
+		if (gameObject.activeInHierarchy || healthAbility.Value != 0f)
 		{
 			return;
 		}

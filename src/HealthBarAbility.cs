@@ -17,7 +17,7 @@ public class HealthBarAbility : PassiveAbility
 	{
 		base.AbilityStart();
 		health = GetAbility<Health>();
-		healthBarCanvas = Object.Instantiate(GamePrefabs.Instance.canvasHealthBar, base.transform.position, base.transform.rotation, base.transform);
+		healthBarCanvas = Object.Instantiate(GamePrefabs.Instance.canvasHealthBar, transform.position, transform.rotation, transform);
 		healthBarCanvas.worldCamera = Camera.main;
 		barFill = healthBarCanvas.transform.GetChild(0).GetChild(0).GetComponentInChildren<Image>();
 	}
@@ -26,7 +26,7 @@ public class HealthBarAbility : PassiveAbility
 	{
 		// Aligning with the camera's rotation rather than pointing at its position keeps all bars
 		// parallel to the screen.
-		healthBarCanvas.transform.LookAt(base.transform.position + healthBarCanvas.worldCamera.transform.rotation * Vector3.forward, healthBarCanvas.worldCamera.transform.rotation * Vector3.up);
+		healthBarCanvas.transform.LookAt(transform.position + healthBarCanvas.worldCamera.transform.rotation * Vector3.forward, healthBarCanvas.worldCamera.transform.rotation * Vector3.up);
 		// Lerping by refreshTime times 4 smooths jumps; a zero maxValue yields a non-number fill.
 		barFill.fillAmount = Mathf.Lerp(barFill.fillAmount, health.Value / health.maxValue, refreshTime * 4f);
 	}
