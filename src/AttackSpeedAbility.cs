@@ -13,7 +13,7 @@ public class AttackSpeedAbility : StatAbility
 	{
 		base.AbilityStart();
 
-		attackAbility = GetAbility <AttackAbility>();;
+		attackAbility = GetAbility<AttackAbility>();
 	}
 
 	public override void UpdateLevel()

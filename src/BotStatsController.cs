@@ -61,8 +61,7 @@ public class BotStatsController : MonoBehaviour
 				return parameters[index].minHealth;
 			else
 			{
-				float val = Random.Range(parameters[index].minHealth, parameters[index].maxHealth);
-				return val;
+				return Random.Range(parameters[index].minHealth, parameters[index].maxHealth);
 			}
         }
 
@@ -96,8 +95,7 @@ public class BotStatsController : MonoBehaviour
 				return parameters[index].minAttack;
 			else
 			{
-				float val = Random.Range(parameters[index].minAttack, parameters[index].maxAttack);
-				return val;
+				return Random.Range(parameters[index].minAttack, parameters[index].maxAttack);
 			}
         }
 
@@ -130,8 +128,7 @@ public class BotStatsController : MonoBehaviour
 				return parameters[index].minSpeed;
 			else
 			{
-				float val = Random.Range(parameters[index].minSpeed, parameters[index].maxSpeed);
-				return val;
+				return Random.Range(parameters[index].minSpeed, parameters[index].maxSpeed);
 			}
         }
 
@@ -167,8 +164,7 @@ public class BotStatsController : MonoBehaviour
 				return parameters[index].minAttackSpeed;
 			else
 			{
-				float val = Random.Range(parameters[index].minAttackSpeed, parameters[index].maxAttackSpeed);
-				return val;
+				return Random.Range(parameters[index].minAttackSpeed, parameters[index].maxAttackSpeed);
 			}
         }
 

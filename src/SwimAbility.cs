@@ -70,8 +70,7 @@ public class SwimAbility : MoveAbility {
         // Input y and z are swapped so the vertical stick axis drives rising and sinking.
         Vector3 movement = new Vector3(move.moveDirection.x, move.moveDirection.z, move.moveDirection.y);
         movement.z = swimForward ? 1 : 0;
-        Vector3 naturalMovement;
-        naturalMovement = animal.transform.forward.XZ().normalized * currentSwimSpeed * moveSpeed;        
+        Vector3 naturalMovement = animal.transform.forward.XZ().normalized * currentSwimSpeed * moveSpeed;        
         Vector3 flyMovement = Vector3.up * movement.y * swimSpeed;
         Vector3 groundedVelocity = (naturalMovement + flyMovement) * speedMultiplyer;
         

@@ -307,7 +307,7 @@ namespace LANRIDOR
                 if(ga!=null)
                 {
                     // Falls back to the ads init component's cloudAdsId as the sheet id.
-                    balanceSheet = FindObjectOfType<GBNHZinit>().cloudAdsId;
+                    balanceSheet = ga.cloudAdsId;
                 }
             }
 
@@ -549,7 +549,6 @@ namespace LANRIDOR
             var endTime = Time.realtimeSinceStartup + duration;
             while (endTime > Time.realtimeSinceStartup)
             {
-                var progress = duration - endTime + Time.realtimeSinceStartup;
                 yield return 0;
             }
         }
