@@ -25,16 +25,16 @@ public class UpgradableCloudData
     /// </summary>
     public int[] Prices()
     {
-        List<int> array = new List<int>();
+        List<int> prices = new List<int>();
         int[] levels = { level1, level2, level3, level4, level5, level6, level7, level8, level9, level10 };
         foreach (var level in levels)
         {
             // Prices after a gap are ignored, so levels must be filled in order.
             if (level <= 0)
                 break;
-            array.Add(level);
+            prices.Add(level);
         }
-        return array.ToArray();
+        return prices.ToArray();
     }
 }
 
@@ -175,7 +175,7 @@ public class AbilitiesShop : ShopPanel {
     private void LoadPlayerPrefs()
     {
         // With baseUpgrade, saved levels sit on top of the skin's minimum level.
-        int levelAwait = baseUpgrade ? skin.minValue : 0 ;
+        int baseLevel = baseUpgrade ? skin.minValue : 0 ;
 
         //загрузить каждую абилку
         foreach (var upgradable in upgradableAbilities)
@@ -185,7 +185,7 @@ public class AbilitiesShop : ShopPanel {
                 upgradable.Awake(); //инициализация для неактивных пассивных объектов
             }
             int level = PlayerPrefs.GetInt(AbilityName(upgradable,selectedSkin) + "_level");
-            upgradable.ability.level = level + levelAwait;
+            upgradable.ability.level = level + baseLevel;
             upgradable.ability.UpdateLevel();
             //подгрузить макс жизни если от данной абилки зависит
             var statAbility = upgradable.ability as StatAbility;
@@ -212,13 +212,13 @@ public class AbilitiesShop : ShopPanel {
 
     private void SavePlayerPrefs()
     {
-        int levelAwait = baseUpgrade ? skin.minValue : 0;
+        int baseLevel = baseUpgrade ? skin.minValue : 0;
 
         foreach (var upgradable in upgradableAbilities)
         {
             // Stores the level minus the skin minimum so Load can add it back without counting it
             // twice.
-            PlayerPrefs.SetInt(AbilityName(upgradable, selectedSkin) + "_level", upgradable.ability.level - levelAwait);
+            PlayerPrefs.SetInt(AbilityName(upgradable, selectedSkin) + "_level", upgradable.ability.level - baseLevel);
         }
 
         foreach (var buyable in buyableAbilities)

@@ -25,10 +25,10 @@ public class Endurance :StatAbility{
 
         // Regeneration depends on the forward/back input: above 0.5 it stops, any smaller nonzero
         // input halves it.
-        float dot = Mathf.Abs(moveAbility.moveDirection.z);
-        if (dot > 0)
+        float forwardInput = Mathf.Abs(moveAbility.moveDirection.z);
+        if (forwardInput > 0)
         {
-            if (dot > 0.5f)
+            if (forwardInput > 0.5f)
             {
                 regen = 0;
             }

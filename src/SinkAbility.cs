@@ -10,7 +10,7 @@ public class SinkAbility : PassiveAbility
     Health health;
     int waterLayer;
     Coroutine sinkCoroutine;
-    readonly YieldInstruction yi = new WaitForEndOfFrame();
+    readonly YieldInstruction endOfFrame = new WaitForEndOfFrame();
     bool isSinked;
     float timeInWater;
     public float SinkDamage = 5;
@@ -85,7 +85,7 @@ public class SinkAbility : PassiveAbility
 
         while(isSinked)
         {
-            yield return yi;
+            yield return endOfFrame;
 
             float dt = Time.deltaTime;
             timeInWater += dt;

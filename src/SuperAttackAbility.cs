@@ -50,7 +50,7 @@ public class SuperAttackAbility : ActiveAbility {
 
     public GameObject PoisonCloud;
 
-    YieldInstruction yi = new WaitForSeconds(2f);
+    YieldInstruction poisonTime = new WaitForSeconds(2f);
 
     public override void Act()
     {
@@ -135,7 +135,7 @@ public class SuperAttackAbility : ActiveAbility {
             PoisonCloud.SetActive(true);
         }
         // The cloud stays active for two seconds; the same WaitForSeconds is reused on every call.
-        yield return yi;
+        yield return poisonTime;
         if ((PoisonCloud != null))
         {
             PoisonCloud.SetActive(false);

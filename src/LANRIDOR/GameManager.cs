@@ -115,10 +115,10 @@ namespace LANRIDOR
                 MissionManager.Instance.Restart();
             }
 
-            MakeChildAbility mkA = Player.Instance.GetAbility<MakeChildAbility>();
-            if (mkA != null)
+            MakeChildAbility makeChildAbility = Player.Instance.GetAbility<MakeChildAbility>();
+            if (makeChildAbility != null)
             {
-                mkA.Restart();
+                makeChildAbility.Restart();
             }
         }
 
@@ -303,11 +303,11 @@ namespace LANRIDOR
 
             if (balanceSheet==null)
             {
-                var ga = FindObjectOfType<GBNHZinit>();
-                if(ga!=null)
+                var adsInit = FindObjectOfType<GBNHZinit>();
+                if(adsInit!=null)
                 {
                     // Falls back to the ads init component's cloudAdsId as the sheet id.
-                    balanceSheet = ga.cloudAdsId;
+                    balanceSheet = adsInit.cloudAdsId;
                 }
             }
 
@@ -344,10 +344,10 @@ namespace LANRIDOR
             {
                 if (balanceSheet == null)
                 {
-                    var ga = FindObjectOfType<GBNHZinit>();
-                    if (ga != null)
+                    var adsInit = FindObjectOfType<GBNHZinit>();
+                    if (adsInit != null)
                     {
-                        balanceSheet = ga.cloudAdsId;
+                        balanceSheet = adsInit.cloudAdsId;
                     }
                 }
                 return balanceSheet;
