@@ -379,7 +379,7 @@ public class AnimalTests
         panel.Value = 100;
         Engine.Run(1);
         Assert.True(allies.Count == 1 && pack.spawned == 0 && panel.Value < 2);
-        typeof(GameManager).GetField("isAngryAnimal", (System.Reflection.BindingFlags)36).SetValue(g, true);
+        typeof(GameManager).GetField("isAngryAnimal", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(g, true);
         for (int i = 0; i < 4; i++)
         {
             panel.Value = 100;

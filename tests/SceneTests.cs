@@ -41,7 +41,7 @@ public class SceneTests
         return Make<CheatsFullVersion>(c => { if (buttons) { c.AddMoneyButton = Off("Add"); c.ClearDataButton = Off("Clear"); } });
     }
 
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, (System.Reflection.BindingFlags)36).SetValue(o, v);
+    static void Set(object o, string f, object v) => o.GetType().GetField(f, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, v);
 
     static TestAds Ads(string book, bool sdk) => Make<TestAds>(t =>
     {
