@@ -28,7 +28,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J09_Hunger_and_thirst_fall_then_cost_health_and_starving_loses()
+    public void Hunger_and_thirst_fall_then_cost_health_and_starving_loses()
     {
         var g = Calm();
         var h = Ab<Health>();
@@ -50,7 +50,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J10_Sleepiness_forces_sleep_until_restored()
+    public void Sleepiness_forces_sleep_until_restored()
     {
         Calm();
         var s = Ab<Sleepinness>();
@@ -70,7 +70,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J11_Endurance_regenerates_by_input_and_halves_speed_when_low()
+    public void Endurance_regenerates_by_input_and_halves_speed_when_low()
     {
         Calm();
         var e = Ab<Endurance>();
@@ -91,7 +91,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J12_Ally_panel_fills_from_zero()
+    public void Ally_panel_fills_from_zero()
     {
         Calm();
         var s = Ab<SpawnAllies>();
@@ -102,7 +102,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J13_StatAbility_clamps_fires_thresholds_once_and_levels()
+    public void StatAbility_clamps_fires_thresholds_once_and_levels()
     {
         Calm();
         var e = Ab<Endurance>();
@@ -128,7 +128,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J14_Attack_hits_other_side_after_delay_and_rewards_kill()
+    public void Attack_hits_other_side_after_delay_and_rewards_kill()
     {
         Calm();
         Play.Place("Deer", V(0, 1));
@@ -171,7 +171,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J15_Super_attack_costs_endurance_cools_down_poisons_and_pays_by_kind()
+    public void Super_attack_costs_endurance_cools_down_poisons_and_pays_by_kind()
     {
         var g = Calm();
         foreach (var n in new[] { "Deer", "Wolf", "Tiger", "Bear" })
@@ -196,7 +196,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J16_Attack_speed_level_shortens_the_delay()
+    public void Attack_speed_level_shortens_the_delay()
     {
         Calm();
         Play.Place("Deer", V(0, 1));
@@ -209,7 +209,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J17_Sprint_speeds_up_drains_endurance_and_locks_when_tired()
+    public void Sprint_speeds_up_drains_endurance_and_locks_when_tired()
     {
         Calm();
         var s = Bought();
@@ -235,7 +235,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J18_Swim_in_water_dive_button_controls_and_flight_ends()
+    public void Swim_in_water_dive_button_controls_and_flight_ends()
     {
         Calm();
         var s = Ab<SwimAbility>();
@@ -291,7 +291,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J19_Sink_damages_after_three_seconds_in_water_growing()
+    public void Sink_damages_after_three_seconds_in_water_growing()
     {
         Calm();
         var h = Ab<Health>();
@@ -315,7 +315,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J20_Aggressive_bot_chases_hits_player_and_gives_up_past_leash()
+    public void Aggressive_bot_chases_hits_player_and_gives_up_past_leash()
     {
         Calm();
         Play.Place("Wolf", V(0, 10));
@@ -341,7 +341,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J21_Neutral_bot_turns_aggressive_once_hurt()
+    public void Neutral_bot_turns_aggressive_once_hurt()
     {
         Calm();
         Play.Place("Bear", V(0, 5));
@@ -359,7 +359,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J22_Boss_walks_back_home()
+    public void Boss_walks_back_home()
     {
         Calm();
         Play.Place("Tiger", V(-30, 0));
@@ -370,7 +370,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J23_Full_ally_panel_spawns_allies_that_follow_defend_and_fill_the_pack()
+    public void Full_ally_panel_spawns_allies_that_follow_defend_and_fill_the_pack()
     {
         var g = Calm();
         var panel = Ab<SpawnAllies>();
@@ -405,7 +405,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J24_Car_drives_to_car_points_and_crashes_into_other_side()
+    public void Car_drives_to_car_points_and_crashes_into_other_side()
     {
         Calm();
         var car = T("Car");
@@ -425,7 +425,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J25_Change_move_type_matches_the_target()
+    public void Change_move_type_matches_the_target()
     {
         Play.Game();
         MoveAbility m = null;
@@ -454,7 +454,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J26_Child_roams_near_home_dies_after_90_seconds_and_grows_up()
+    public void Child_roams_near_home_dies_after_90_seconds_and_grows_up()
     {
         Calm();
         Play.Place("Cub", V(4, -4));
@@ -480,7 +480,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J27_Health_bar_over_animal_follows_health()
+    public void Health_bar_over_animal_follows_health()
     {
         Calm();
         var fill = A("Deer").GetComponentInChildren<Image>();
@@ -490,7 +490,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J28_Blood_splashes_on_hits_only()
+    public void Blood_splashes_on_hits_only()
     {
         Calm();
         var h = Ab<Health>("Deer");
@@ -503,7 +503,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J29_Cloud_values_reach_each_ability()
+    public void Cloud_values_reach_each_ability()
     {
         Play.Game();
         var h = Ab<Health>();
@@ -520,7 +520,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J30_Bot_stats_rolled_by_mob_type()
+    public void Bot_stats_rolled_by_mob_type()
     {
         Play.Game();
         var h = Ab<Health>("Wolf");
@@ -544,7 +544,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J31_Flower_takes_weighted_material_and_food_values_knight_its_armour()
+    public void Flower_takes_weighted_material_and_food_values_knight_its_armour()
     {
         Play.Game();
         Material a = new("a"), b = new("b");
@@ -574,7 +574,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J32_Food_check_eat_progress_and_trigger()
+    public void Food_check_eat_progress_and_trigger()
     {
         Calm();
         var e = Ab<EatAbility>();
@@ -598,7 +598,7 @@ public class AnimalTests
     }
 
     [Fact]
-    public void J33_Eating_restores_satiety_and_health_and_counts_task()
+    public void Eating_restores_satiety_and_health_and_counts_task()
     {
         var g = Calm();
         Mission.Instance.current.neededProgress = 1;

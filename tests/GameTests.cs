@@ -11,7 +11,7 @@ public class GameTests
     static bool On(string n) => GameObject.Find(n) != null;
 
     [Fact]
-    public void J1_Start_level_tutorial_cloud_and_shop()
+    public void Start_level_tutorial_cloud_and_shop()
     {
         var gm = Play.Game(false);
         Assert.Equal(S.Tutorial, gm.state);
@@ -27,7 +27,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_Panels_switch_state_time_and_cameras()
+    public void Panels_switch_state_time_and_cameras()
     {
         var gm = Play.Game();
         Assert.False(On("Background"));
@@ -48,7 +48,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_Money_buy_add_reward_shown()
+    public void Money_buy_add_reward_shown()
     {
         var gm = Play.Game();
         gm.AddMoney(300);
@@ -62,7 +62,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_Win_when_last_task_done_saves_stars()
+    public void Win_when_last_task_done_saves_stars()
     {
         var gm = Play.Game();
         PlayerPrefs.SetInt("levelCurrent", 1);
@@ -93,7 +93,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_Lose_on_death_angry_mode_scores_records()
+    public void Lose_on_death_angry_mode_scores_records()
     {
         var gm = Play.Game();
         typeof(GameManager).GetField("isAngryAnimal", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(gm, true);
@@ -111,7 +111,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_Next_level_restart_and_main_menu()
+    public void Next_level_restart_and_main_menu()
     {
         Play.Menu();
         PlayerPrefs.SetInt("tutorialShown", 1);
@@ -139,7 +139,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_Resurrect_restores_health_and_play()
+    public void Resurrect_restores_health_and_play()
     {
         var gm = Play.Game();
         var h = Play.Ability<Health>();
@@ -154,7 +154,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_ShowInfo_fades_OpenGameURL_SoundPlay()
+    public void ShowInfo_fades_OpenGameURL_SoundPlay()
     {
         var gm = Play.Game();
         gm.ShowInfo("Hi");

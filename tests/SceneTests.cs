@@ -64,7 +64,7 @@ public class SceneTests
     });
 
     [Fact]
-    public void J38_AnimationsHelper_animator_or_legacy_actions_with_events()
+    public void AnimationsHelper_animator_or_legacy_actions_with_events()
     {
         Play.Reset();
         var h = Make<AnimationsHelper>(x => Scenes.Add<Animator>("M", x.transform));
@@ -103,7 +103,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J39_PlayerTriggerCollider_tracks_water_and_tells_checkers()
+    public void PlayerTriggerCollider_tracks_water_and_tells_checkers()
     {
         Play.Game();
         var s = Play.Ability<SwimAbility>();
@@ -119,7 +119,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J40_Cameras_follow_clip_fade_limit_and_scale()
+    public void Cameras_follow_clip_fade_limit_and_scale()
     {
         Play.Reset();
         Renderer r = null;
@@ -167,7 +167,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J41_ControlsPanel_drag_gives_steering_vector_that_turns_the_player()
+    public void ControlsPanel_drag_gives_steering_vector_that_turns_the_player()
     {
         Play.Game();
         var c = Make<ControlsPanel>();
@@ -195,7 +195,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J40_Age_upgrade_rescales_the_camera_rig()
+    public void Age_upgrade_rescales_the_camera_rig()
     {
         Play.Game();
         AgeAbility age = null;
@@ -212,7 +212,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J42_Cheat_code_ten_alternating_taps_show_debug_buttons_or_pay()
+    public void Cheat_code_ten_alternating_taps_show_debug_buttons_or_pay()
     {
         Play.Reset();
         var c = Cheats(true);
@@ -249,7 +249,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J43_Ads_activator_and_TestAds_report_restart_reward()
+    public void Ads_activator_and_TestAds_report_restart_reward()
     {
         Play.Reset();
         var ad = Off("Banner");
@@ -282,7 +282,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J44_Analytics_flurry_events_and_scene_buttons()
+    public void Analytics_flurry_events_and_scene_buttons()
     {
         Play.Game();
         Assert.Contains(Ev("Init Flurry for game "), Events);
@@ -297,7 +297,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J45_Counters_show_saved_values_in_menu_and_game_top_panel_off()
+    public void Counters_show_saved_values_in_menu_and_game_top_panel_off()
     {
         Play.Reset();
         PlayerPrefs.SetInt("scores", 120);
@@ -314,7 +314,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J46_LevelButton_shows_menu_stars_and_loads_level()
+    public void LevelButton_shows_menu_stars_and_loads_level()
     {
         Play.Reset();
         PlayerPrefs.SetInt("levelStars1", 2);
@@ -347,7 +347,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J47_DailyReward_moves_on_each_day_and_wraps()
+    public void DailyReward_moves_on_each_day_and_wraps()
     {
         Play.Reset();
         int d = (int)DateTime.Today.ToOADate();
@@ -363,7 +363,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J48_SceneSwaper_loads_next_scene_and_wraps()
+    public void SceneSwaper_loads_next_scene_and_wraps()
     {
         Play.Menu();
         foreach (var n in new[] { "Game", "Menu" })
@@ -375,7 +375,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void J49_SettingsManager_puts_saved_volumes_into_sliders()
+    public void SettingsManager_puts_saved_volumes_into_sliders()
     {
         Play.Reset();
         PlayerPrefs.SetFloat("soundVolume", .3f);

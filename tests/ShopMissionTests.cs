@@ -11,7 +11,7 @@ public class ShopMissionTests
     static string Money => Play.Text("Money");
 
     [Fact]
-    public void J34_Shop_upgrade_pays_levels_and_saves()
+    public void Shop_upgrade_pays_levels_and_saves()
     {
         var gm = Play.Game();
         gm.AddMoney(250);
@@ -63,7 +63,7 @@ public class ShopMissionTests
     }
 
     [Fact]
-    public void J35_Cloud_balance_data_loaded()
+    public void Cloud_balance_data_loaded()
     {
         var gm = Play.Game();
         var food = CloudHelper.Instance.foodPrefabs;
@@ -98,7 +98,7 @@ public class ShopMissionTests
     }
 
     [Fact]
-    public void J36_Mission_tasks_shown_paid_and_restarted()
+    public void Mission_tasks_shown_paid_and_restarted()
     {
         var gm = Play.Game();
         var m = Mission.Instance;
@@ -131,7 +131,7 @@ public class ShopMissionTests
     }
 
     [Fact]
-    public void J37_Records_shown_every_frame()
+    public void Records_shown_every_frame()
     {
         Play.Game();
         var rc = RecordsCounter.Instance;
